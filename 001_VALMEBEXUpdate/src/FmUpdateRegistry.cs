@@ -1,4 +1,5 @@
 using VALMEBEX.Update.Common.Framework;
+using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.Framework.Repositories;
 using VALMEBEX.Update.Common.Framework.SchemaMigration;
@@ -6,11 +7,12 @@ using VALMEBEX.Update.Common.Repositories;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.DatabaseMigration;
 using VALMEBEX.Update.Extensions;
+using VALMEBEX.Update.Meta.MetaRepositories;
+using VALMEBEX.Update.Meta.MetaRepositories.Impl;
 using VALMEBEX.Update.Models;
 using VALMEBEX.Update.Prerequisites;
 using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.Repositories.Impl;
-using VALMEBEX.Update.Shared.Utilities;
 using VALMEBEX.Update.Utilities;
 using StructureMap.Configuration.DSL;
 
@@ -53,11 +55,16 @@ namespace VALMEBEX.Update
       For<IRunFmExtensions>().Use<RunFmExtensions>();
       For<IExtensionsManager>().Use<ExtensionsManager>();
       For<IExtensionsLogger>().Singleton().Use<ExtensionsLogger>();
+      ForSingletonOf<IScheduleManager>().Use<ScheduleManager>();
 
       For<IStatusModel>().Use<StatusModel>();
       For<IProgressModel>().Singleton().Use<ProgressModel>();
       For<ISettingsModel>().Use<SettingsModel>();
       For<IAdvancedSettingsModel>().Use<AdvancedSettingsModel>();
+      For<IHistoryModel>().Use<HistoryModel>();
+      // The advanced settings also edit the meta updater's sites, kept in its own database.
+      For<IMetaUpdaterSystemConfigurationRepository>().Use<MetaUpdaterSystemConfigurationRepository>();
+      For<IDataContextProvider<FmUpdateMetaDataContext>>().Use<MetaDataContextProvider>();
 
       // Registers every IPrerequisite implementation in this assembly, so a new prerequisite class
       // is picked up without editing this registry.

@@ -1,6 +1,5 @@
 using VALMEBEX.Update.Common;
 using VALMEBEX.Update.Common.Framework;
-using VALMEBEX.Update.Shared;
 using StructureMap;
 
 namespace VALMEBEX.Update
@@ -13,12 +12,11 @@ namespace VALMEBEX.Update
   {
     public static IServiceLocator Initialize()
     {
-      // Registers this assembly's registry and the shared and common registries; later
+      // Registers this assembly's registry and the common registry; later
       // registrations for the same type override earlier defaults in StructureMap.
       ObjectFactory.Configure(x =>
       {
         x.AddRegistry<FmUpdateRegistry>();
-        x.AddRegistry<SharedRegistry>();
         x.AddRegistry<CommonRegistry>();
       });
       return ObjectFactory.GetInstance<IServiceLocator>();

@@ -6,7 +6,7 @@ using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.DataObjects;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.Utilities;
 
 namespace VALMEBEX.Update

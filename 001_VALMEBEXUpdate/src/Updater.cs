@@ -10,8 +10,7 @@ using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.DataObjects;
 using VALMEBEX.Update.Prerequisites;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Framework.I18N;
-using VALMEBEX.Update.Shared.Utilities;
+using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.Utilities;
 
 namespace VALMEBEX.Update
@@ -36,7 +35,7 @@ namespace VALMEBEX.Update
     private readonly ILog log;
     private readonly IFmClientFolderRepository clientFolderRepository;
     private string unzippedFolder;
-    private readonly VALMEBEX.Update.Shared.Utilities.IDirectoryUtility directoryUtility;
+    private readonly VALMEBEX.Update.Common.Utilities.IDirectoryUtility directoryUtility;
     
      public I18NProperties I18N
     {
@@ -47,7 +46,7 @@ namespace VALMEBEX.Update
 
     public Updater(IInstallUpdate installUpdate, IUpdatePreparer updatePreparer, ICheckPrerequisites checkprerequisits, IApplicationServer applicationServer,
       IEventLogListener eventLogListener, IUnzip unzipper, IDownloadVerifier downloadVerifier, IProgressModel progressModel,
-      IProgressLogger progressLogger, IUpdateRollbackHandler updateRollbackHandler, ILog log, IFmClientFolderRepository clientFolderRepository, VALMEBEX.Update.Shared.Utilities.IDirectoryUtility directoryUtility)
+      IProgressLogger progressLogger, IUpdateRollbackHandler updateRollbackHandler, ILog log, IFmClientFolderRepository clientFolderRepository, VALMEBEX.Update.Common.Utilities.IDirectoryUtility directoryUtility)
     {
       this.checkprerequisits = checkprerequisits;
       this.installUpdate = installUpdate;
@@ -174,7 +173,7 @@ namespace VALMEBEX.Update
       progressModel.ReportProgressInSteps(3, I18N.ProgressInstallationStarted);
       progressLogger.LogProgress(I18N.ProgressLogPrepareSuccess);
       var result = installUpdate.Install(unzippedFolder);
-      progressModel.ReportProgressInSteps(4,result == InstallResult.Success ? I18N.ProgressInstallationSuccessful : I18N.ProgressInstallationFailed);
+      progressModel.ReportProgressInSteps(4,result == InstallResult.Installed ? I18N.ProgressInstallationSuccessful : I18N.ProgressInstallationFailed);
       return result;
     }
 

@@ -66,7 +66,7 @@ namespace VALMEBEX.Update.Bootstrapper {
                 container.ComposeParts(this);
             } catch (DirectoryNotFoundException ex) {
                 log.TraceException(
-                    new CatalogDirectoryNotFound(typeof (IUpdateOrchestrator).Name, updateDirectory, ex));
+                    new CatalogDirectoryNotFound(typeof (IMetaUpdateOrchestrator).Name, updateDirectory, ex));
                 throw;
             } catch (CompositionException ex) {
                 log.TraceException(new CompositionFailure(this.GetType().Name, updateDirectory, ex));

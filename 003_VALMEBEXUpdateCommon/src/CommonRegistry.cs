@@ -29,7 +29,6 @@ namespace VALMEBEX.Update.Common
             ForSingletonOf<IDirectoryUtility>().Use<DirectoryUtility>();
             ForSingletonOf<IDatabaseLocationUtility>().Use<DatabaseLocationUtility>();
             ForSingletonOf<IConsoleLogger>().Use<ConsoleLogger>();
-            ForSingletonOf<IScheduleManager>().Use<ScheduleManager>();
 
             For<IFileUtility>().Use<FileUtility>();
             For<IDownloadVerifier>().Use<DownloadVerifier>();

@@ -29,7 +29,7 @@ namespace VALMEBEX.Update.Configuration
             try
             {
                 metaUpdater = locator.Get<IRunUpdaters>();
-                metaOk = metaUpdater.RunMetaUpdater();
+                metaOk = metaUpdater.RunMetaUpdater().Item1;
             }
             catch (Exception e)
             {

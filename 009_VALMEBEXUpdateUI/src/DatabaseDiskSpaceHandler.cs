@@ -5,7 +5,7 @@ using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.UI.Framework;
 using VALMEBEX.Update.Prerequisites;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.UI.ViewModel;
 
 namespace VALMEBEX.Update.UI

@@ -17,9 +17,7 @@ namespace VALMEBEX.Update.UI
             this.ForSingletonOf<IViewAndModelProvider>().Use<ViewAndModelProvider>();
             this.For<IMessageBoxPresenter>().Use<MessageBoxPresenter>();
             this.For<IProgressPresenter>().Use<ProgressPresenter>();
-            this.For<IBackgroundWorkStatistics>().Use<BackgroundWorkStatistics>();
             this.For<IDatabaseDiskSpaceHandler>().Use<DatabaseDiskSpaceHandler>();
-            this.For<IStatusModel>().Use<StatusModel>();
             this.For<IHistoryModel>().Use<HistoryModel>();
         }
 

@@ -3,7 +3,7 @@ using System.Globalization;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.Utilities;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Models
 {

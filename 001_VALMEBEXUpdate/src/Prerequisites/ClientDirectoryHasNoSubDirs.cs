@@ -1,7 +1,7 @@
 using System.Linq;
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Utilities;
+using VALMEBEX.Update.Common.Utilities;
 
 namespace VALMEBEX.Update.Prerequisites
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Prerequisites
 {

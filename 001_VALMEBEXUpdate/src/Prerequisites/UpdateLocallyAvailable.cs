@@ -1,6 +1,6 @@
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Utilities;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Prerequisites
 {

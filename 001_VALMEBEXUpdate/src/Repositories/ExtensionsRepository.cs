@@ -52,7 +52,7 @@ namespace VALMEBEX.Update.Repositories
                 }
                 else
                 {
-                    var newExtension = new Extensions
+                    var newExtension = new Impl.Extensions
                     {
                         AddedTime = clock.Now,
                         Id = Guid.NewGuid(),

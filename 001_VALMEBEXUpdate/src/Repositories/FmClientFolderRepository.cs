@@ -5,7 +5,7 @@ using System.Linq;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Repositories.Impl;
 using VALMEBEX.Update.Common.DataObjects;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 using Microsoft.Win32;
 
 namespace VALMEBEX.Update.Repositories

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Prerequisites;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Utilities
 {

@@ -1,7 +1,7 @@
 using System;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Exceptions;
-using IDirectoryUtility = VALMEBEX.Update.Shared.Utilities.IDirectoryUtility;
+using IDirectoryUtility = VALMEBEX.Update.Common.Utilities.IDirectoryUtility;
 
 namespace VALMEBEX.Update.Utilities
 {

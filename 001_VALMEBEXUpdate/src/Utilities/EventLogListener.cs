@@ -4,7 +4,7 @@ using System.Threading;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Framework.Models;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Utilities
 {

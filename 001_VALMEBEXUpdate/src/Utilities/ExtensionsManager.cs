@@ -5,7 +5,7 @@ using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.Utilities
 {

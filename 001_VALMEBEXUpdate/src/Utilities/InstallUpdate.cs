@@ -8,7 +8,7 @@ using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Exceptions;
 using VALMEBEX.Update.Repositories;
-using I18N = VALMEBEX.Update.Shared.Framework.I18N.I18NProperties;
+using I18N = VALMEBEX.Update.Common.Framework.I18N.I18NProperties;
 
 namespace VALMEBEX.Update.Utilities
 {
@@ -60,9 +60,9 @@ namespace VALMEBEX.Update.Utilities
 
         #endregion
 
-        private static VALMEBEX.Update.Shared.Framework.I18N.I18NProperties I18N
+        private static VALMEBEX.Update.Common.Framework.I18N.I18NProperties I18N
         {
-            get { return VALMEBEX.Update.Shared.Framework.I18N.I18NProperties.Instance; }
+            get { return VALMEBEX.Update.Common.Framework.I18N.I18NProperties.Instance; }
         }
 
         #region Methods
@@ -167,9 +167,10 @@ namespace VALMEBEX.Update.Utilities
 
                 // This runs only after every client folder was replaced and verified. That is why
                 // its rollback restores all client folders as well.
+                string appserverFolder = null;
                 try
                 {
-                    var appserverFolder = applicationServer.GetApplicationServerFolder();
+                    appserverFolder = applicationServer.GetApplicationServerFolder();
 
                     if(!directory.Exists(appserverFolder))
                         throw new DirectoryNotFoundException(appserverFolder);
@@ -187,15 +188,15 @@ namespace VALMEBEX.Update.Utilities
                     // Restore partial backup
                     if(appserverEx is TruncateDirectoryException)
                     {
-                        progressLog.LogError(I18N.ProgressLogTruncateFolderError(clientFolderName));
+                        progressLog.LogError(I18N.ProgressLogTruncateFolderError(appserverFolder));
                         try
                         {
                             restoreAppserverFiles.RestoreMissingFilesInAppserverFolder();
                         }
                         catch(Exception ex)
                         {
-                            progressLog.LogError(I18N.ProgressLogAppserverPartialRestoreError(clientFolderName, ex));
-                            log.TraceException(new AppserverPartialRestoreError(clientFolderName, ex));
+                            progressLog.LogError(I18N.ProgressLogAppserverPartialRestoreError(appserverFolder, ex));
+                            log.TraceException(new AppserverPartialRestoreError(appserverFolder, ex));
                             return InstallResult.Failed;
                         }
                     }
@@ -209,7 +210,7 @@ namespace VALMEBEX.Update.Utilities
                         }
                         catch(Exception ex)
                         {
-                            progressLog.LogProgress(I18N.ProgressLogAppserverRestoreFailure(ex.Message));
+                            progressLog.LogError(I18N.ProgressLogAppserverRestoreFailure(ex.Message));
                             log.TraceException(new AppserverRestoreFailure(ex));
                             return InstallResult.Failed;
                         }

@@ -4,7 +4,7 @@ using VALMEBEX.Update.Common.Exceptions;
 using VALMEBEX.Update.Common.Framework.Logging;
 using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.DataObjects;
-using I18N = VALMEBEX.Update.Shared.Framework.I18N.I18NProperties;
+using I18N = VALMEBEX.Update.Common.Framework.I18N.I18NProperties;
 
 namespace VALMEBEX.Update.Utilities
 {

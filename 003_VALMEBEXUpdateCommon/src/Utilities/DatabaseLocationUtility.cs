@@ -5,7 +5,6 @@ namespace VALMEBEX.Update.Common.Utilities
     using System.Linq;
     using VALMEBEX.Update.Common.DataObjects;
     using VALMEBEX.Update.Common.Framework.Logging;
-    using IFile = VALMEBEX.Update.Common.Utilities.IFile;
 
     public class DatabaseLocationUtility : IDatabaseLocationUtility
     {

@@ -4,8 +4,8 @@ using System.Linq.Expressions;
 
 namespace VALMEBEX.Update.Common.UI.Framework
 {
-  using VALMEBEX.Update.Shared.Framework.I18N;
-  using Microsoft.Win32.TaskScheduler;
+  using VALMEBEX.Update.Common.Framework.I18N;
+  using DaysOfTheWeek = Microsoft.Win32.TaskScheduler.DaysOfTheWeek;
 
   /// <summary>
   /// Adds translation access, background execution helpers, view state flags and fluent command

@@ -42,11 +42,11 @@ namespace VALMEBEX.Update.UI.Presenters
             // A missing default or cancel index is passed to the view model as -1.
             navigator.NavigateTo(viewAndViewModel,
                 vm => vm.Initialize(
-                    title: title, 
-                    message: message, 
-                    defaultButtonIndex: buttons.DefaultButtonIndex.HasValue ? buttons.DefaultButtonIndex.Value : -1,
-                    cancelButtonIndex: buttons.CancelButtonIndex.HasValue ? buttons.CancelButtonIndex.Value : -1,
-                    buttons: buttons.Buttons),
+                    msgTitle: title, 
+                    msg: message, 
+                    defaultButtonIdx: buttons.DefaultButtonIndex.HasValue ? buttons.DefaultButtonIndex.Value : -1,
+                    cancelButtonIdx: buttons.CancelButtonIndex.HasValue ? buttons.CancelButtonIndex.Value : -1,
+                    btns: buttons.Buttons),
                 vm => frame.Continue = false);
             Dispatcher.PushFrame(frame);
             // Read only after the frame has ended, that is, after the box was closed.
@@ -62,12 +62,12 @@ namespace VALMEBEX.Update.UI.Presenters
             var viewAndViewModel = provider.For<MessageBoxViewModel>();
             navigator.NavigateTo(viewAndViewModel,
                 vm => vm.InitializeForTextEntry(
-                    title: title,
-                    message: message,
-                    textEntryCaption: textEntryCaption,
-                    defaultButtonIndex: buttons.DefaultButtonIndex.HasValue ? buttons.DefaultButtonIndex.Value : -1,
-                    cancelButtonIndex: buttons.CancelButtonIndex.HasValue ? buttons.CancelButtonIndex.Value : -1,
-                    buttons: buttons.Buttons),
+                    msgTitle: title,
+                    msg: message,
+                    entryCaption: textEntryCaption,
+                    defaultButtonIdx: buttons.DefaultButtonIndex.HasValue ? buttons.DefaultButtonIndex.Value : -1,
+                    cancelButtonIdx: buttons.CancelButtonIndex.HasValue ? buttons.CancelButtonIndex.Value : -1,
+                    btns: buttons.Buttons),
                 vm => frame.Continue = false);
             Dispatcher.PushFrame(frame);
             // Item1 is the index of the pressed button, and Item2 is the text entered.

@@ -414,7 +414,7 @@ namespace VALMEBEX.Update.UI.ViewModel
                 ExtensionsDownload2Password = null;
             }
 
-            databaseBackupTimeout = advancedSettingsModel.GetDatabaseBackupTimeout();
+            DatabaseBackupTimeout = advancedSettingsModel.GetDatabaseBackupTimeout();
         }
 
         /// <summary>
@@ -427,17 +427,23 @@ namespace VALMEBEX.Update.UI.ViewModel
             var fmDownloadConfig = new DownloadConfiguration
             {
                 DownloadSite1 = new DownloadSite(DownloadMethodFromUrl(FmDownload1Url), FmDownload1Url, FmDownload1User, FmDownload1Password),
-                DownloadSite2 = new DownloadSite(DownloadMethodFromUrl(FmDownload2Url), FmDownload2Url, FmDownload2User, FmDownload2Password)
+                DownloadSite2 = new DownloadSite(DownloadMethodFromUrl(FmDownload2Url), FmDownload2Url, FmDownload2User, FmDownload2Password),
+                DownloadFolder = fmConfiguration.DownloadFolder,
+                LastSuccessfulUri = fmConfiguration.LastSuccessfulUri
             };
             var metaDownloadConfig = new DownloadConfiguration
             {
                 DownloadSite1 = new DownloadSite(DownloadMethodFromUrl(metaDownload1Url), metaDownload1Url, metaDownload1User, metaDownload1Password),
                 DownloadSite2 = new DownloadSite(DownloadMethodFromUrl(metaDownload2Url), metaDownload2Url, metaDownload2User, metaDownload2Password),
+                DownloadFolder = metaConfiguration.DownloadFolder,
+                LastSuccessfulUri = metaConfiguration.LastSuccessfulUri
             };
             var extensionsDownloadConfig = new DownloadConfiguration
             {
                 DownloadSite1 = new DownloadSite(DownloadMethodFromUrl(ExtensionsDownload1Url), ExtensionsDownload1Url, ExtensionsDownload1User, ExtensionsDownload1Password),
-                DownloadSite2 = new DownloadSite(DownloadMethodFromUrl(ExtensionsDownload2Url), ExtensionsDownload2Url, ExtensionsDownload2User, ExtensionsDownload2Password)
+                DownloadSite2 = new DownloadSite(DownloadMethodFromUrl(ExtensionsDownload2Url), ExtensionsDownload2Url, ExtensionsDownload2User, ExtensionsDownload2Password),
+                DownloadFolder = extensionsConfiguration.DownloadFolder,
+                LastSuccessfulUri = extensionsConfiguration.LastSuccessfulUri
             };
             advancedSettingsModel.Save(fmDownloadConfig, metaDownloadConfig, extensionsDownloadConfig, DatabaseBackupTimeout);
         }

@@ -4,7 +4,7 @@ using System.Linq;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.UI.Framework;
-using VALMEBEX.Update.Shared.Framework.I18N;
+using VALMEBEX.Update.Common.Framework.I18N;
 
 namespace VALMEBEX.Update.UI.ViewModel
 {

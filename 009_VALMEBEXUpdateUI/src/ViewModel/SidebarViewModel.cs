@@ -163,13 +163,13 @@ namespace VALMEBEX.Update.UI.ViewModel
             changeSettingsAction();
         }
 
-        public void AdvancedSettings()
+        public void ChangeAdvancedSettings()
         {
             SetCurrentCommand(true, true, false, true);
             changeAdvancedSettingsAction();
         }
 
-        public void ViewUpdateHistory()
+        public void ShowHistory()
         {
             SetCurrentCommand(true, true, true, false);
             showHistoryAction();

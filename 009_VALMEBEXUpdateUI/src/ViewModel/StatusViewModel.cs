@@ -333,8 +333,16 @@ namespace VALMEBEX.Update.UI.ViewModel
             {
                 canInstall = value;
                 RaisePropertyChanged(x => x.CanInstall);
+                RaisePropertyChanged(x => x.CanInstallLocalUpdate);
+                RaisePropertyChanged(x => x.CanDownloadAndInstallRemoteUpdate);
+                RaisePropertyChanged(x => x.CanDownloadRemoteUpdate);
             }
         }
+
+        // The view model binder enables each update button through Can + its method's name.
+        public bool CanInstallLocalUpdate { get { return CanInstall; } }
+        public bool CanDownloadAndInstallRemoteUpdate { get { return CanInstall; } }
+        public bool CanDownloadRemoteUpdate { get { return CanInstall; } }
 
         public bool CanReduceDatabaseSize
         {
@@ -363,7 +371,6 @@ namespace VALMEBEX.Update.UI.ViewModel
 
             // Setup event reactions
             // Toggles cancel button when statusModel toggles from ready to not ready and vice versa
-            ProgressViewModel.RegisterCancelHandler(CancelUpdate);
             progressModel.UpdateVersion = AvailableUpdate;
             progressModel.ProgressChanged += ReportProgressChange;
             // This event can fire off the UI thread, so its handler dispatches to the UI thread.
@@ -372,6 +379,8 @@ namespace VALMEBEX.Update.UI.ViewModel
 
         public void Initialize()
         {
+            // Registered on every visit, since leaving the screen unregisters it.
+            ProgressViewModel.RegisterCancelHandler(CancelUpdate);
 
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so RefreshStats runs off
             // the UI thread.
@@ -423,7 +432,7 @@ namespace VALMEBEX.Update.UI.ViewModel
             var updateModeDescription = statusModel.GetUpdateModeDescription();
             // The schedule text is shown only when there is both a schedule and a non-blank mode
             // description; otherwise the no-schedule text is used.
-            UpdatesAreCheckedText = schedule != null && !string.IsNullOrWhiteSpace(updateModeDescription) ? I18N.StatusScheduleTime(GetTranslatedDaysOfTheWeek(schedule.UpdateDay), schedule.UpdateTime.ToString(@"hh\:mm"), updateModeDescription) : I18N.StatusNoScheduleIsSet;
+            UpdatesAreCheckedText = schedule != null && !string.IsNullOrWhiteSpace(updateModeDescription) ? I18N.StatusScheduleTime(GetTranslatedDaysOfTheWeek(ConvertToAndFromDayOfWeek<DaysOfTheWeek, DayOfWeek>(schedule.UpdateDay)), schedule.UpdateTime.ToString(@"hh\:mm"), updateModeDescription) : I18N.StatusNoScheduleIsSet;
 
             // Must come before the background check starts, so its completion handler's true
             // balances this false.
@@ -527,7 +536,7 @@ namespace VALMEBEX.Update.UI.ViewModel
         {
             // A non-null return is the failure text from the checks; null means all checks passed
             // and maps to the OK text.
-            return prerequisites.CheckWithFailureReportlet(2, true, new[] { FilterTag.ForUpdateOperation }) ?? I18N.StatusStatusOk;}
+            return prerequisites.CheckWithFailureReportlet(2, true, new[] { FilterTag.ExcludeFromUi }) ?? I18N.StatusStatusOk;}
 
         private void RunUpdateProcess(string title, UpdaterAction updaterAction)
         {

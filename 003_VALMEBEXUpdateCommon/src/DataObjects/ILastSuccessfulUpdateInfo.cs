@@ -1,0 +1,10 @@
+using System;
+
+namespace VALMEBEX.Update.Common.DataObjects
+{
+    public interface ILastSuccessfulUpdateInfo
+    {
+        DateTime UpdatedOn { get; }
+        Version UpdatedToVersion { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace VALMEBEX.Update.Common.Framework
+{
+    public interface IClock
+    {
+        DateTime Now { get; }
+
+        DateTime Today { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Diagnostics;
+
+namespace VALMEBEX.Update.Common.Framework.Logging
+{
+    public class ExtensionsLogEnd : TraceEventBase
+    {
+        public ExtensionsLogEnd(string name, string version, string message)
+        {
+            EntryType = EventLogEntryType.Information;
+            MessageBodyParams = new object[] { name, version, message };
+        }
+
+        protected override string Text
+        {
+            get { return "Extension {0} {1} ended. {2}"; }
+        }
+    }
+}

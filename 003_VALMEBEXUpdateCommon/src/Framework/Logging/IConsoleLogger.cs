@@ -1,0 +1,7 @@
+namespace VALMEBEX.Update.Common.Framework.Logging
+{
+    public interface IConsoleLogger
+    {
+        void WriteLine(string message);
+    }
+}

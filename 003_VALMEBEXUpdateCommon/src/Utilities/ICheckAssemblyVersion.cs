@@ -1,0 +1,9 @@
+namespace VALMEBEX.Update.Common.Utilities
+{
+    using System;
+
+    public interface ICheckAssemblyVersion
+    {
+        Version GetAssemblyVersion(string assemblyPath);
+    }
+}

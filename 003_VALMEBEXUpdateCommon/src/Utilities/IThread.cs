@@ -1,0 +1,7 @@
+namespace VALMEBEX.Update.Common.Utilities
+{
+    public interface IThread
+    {
+        void Sleep(int millisecondsTimeout);
+    }
+}

@@ -1,0 +1,2 @@
+-- Rows the code reads and never inserts.
+INSERT INTO MetaUpdaterConfiguration (Id, Value) VALUES ('System.DatabaseSchemaVersion', '0')
