@@ -45,6 +45,8 @@ namespace VALMEBEX.Update.Tests
             Meta.Initializer.Initialize().Get<DatabaseSchemaMigrator<FmUpdateMetaDataContext>>().Migrate();
             var locator = Initializer.Initialize();
             locator.Get<IDatabaseSchemaMigrator>().Migrate();
+            // The system configuration cache is static and outlives the deleted file; a write clears it.
+            locator.Get<IUpdaterSystemConfigurationRepository>().SetLastSuccessfulUri(null);
             return locator;
         }
 

@@ -44,7 +44,9 @@ namespace VALMEBEX.Update.Tests
 
         public void Dispose()
         {
-            // Puts the real registrations back into the shared container.
+            // A registry added again is ignored, so the fakes go with the container: it is built
+            // anew as the console program and the two plug-ins build it.
+            Bootstrapper.Initializer.Initialize();
             Meta.Initializer.Initialize();
             Update.Initializer.Initialize();
             Directory.Delete(work, true);

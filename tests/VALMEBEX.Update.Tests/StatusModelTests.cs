@@ -50,6 +50,9 @@ namespace VALMEBEX.Update.Tests
                 servers.WaitForExit();
                 Assert.Equal(0, servers.ExitCode);
             }
+            // Other tests leave stand-ins in the one static container: start from an empty one, as a
+            // program does.
+            ObjectFactory.Initialize(x => { });
             locator = Initializer.Initialize();
             downloadConfiguration = locator.Get<IUpdaterSystemConfigurationRepository>().GetDownloadConfiguration();
         }

@@ -308,9 +308,15 @@ namespace VALMEBEX.Update.Repositories
         {
             var dictionary = new Dictionary<string, string>
             {
-                { LastSuccessUri, config.LastSuccessfulUri },
-                { DownloadFolder, config.DownloadFolder }
+                { LastSuccessUri, config.LastSuccessfulUri }
             };
+
+            // Like a missing site, a missing download folder leaves its row as it is: Read
+            // combines the stored folder with the extensions folder and takes no null.
+            if (config.DownloadFolder != null)
+            {
+                dictionary.Add(DownloadFolder, config.DownloadFolder);
+            }
 
             if (config.DownloadSite1 != null)
             {

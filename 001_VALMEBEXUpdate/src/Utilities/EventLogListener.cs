@@ -93,8 +93,9 @@ namespace VALMEBEX.Update.Utilities
                     }
                     Thread.Sleep(500);
                 }
-                // The EventLog is not disposed, and on an exception this detach is skipped.
+                // On an exception this detach and the dispose are skipped.
                 eventLog.EntryWritten -= EventLogOnEntryWritten;
+                eventLog.Dispose();
             }
             finally
             {

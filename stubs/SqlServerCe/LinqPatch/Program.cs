@@ -6,13 +6,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 
 var home = Environment.GetEnvironmentVariable("NUGET_PACKAGES")
            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".nuget", "packages");
 var input = args.Length > 0 ? args[0] : Path.Combine(home, "system.data.sqlite.linq", "1.0.115.5", "lib", "net46", "System.Data.SQLite.Linq.dll");
-var output = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "System.Data.SQLite.Linq.dll");
+var output = args.Length > 1 ? args[1] : Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "System.Data.SQLite.Linq.dll");
 
 var module = ModuleDefinition.ReadModule(input);
 module.AssemblyReferences.Single(r => r.Name == "System.Data.SQLite").Version = new Version(2, 0, 4, 0);
@@ -38,3 +39,5 @@ foreach (var method in module.Types.SelectMany(t => t.NestedTypes.Concat(new[] {
 }
 module.Write(Path.GetFullPath(output));
 Console.WriteLine("Wrote " + Path.GetFullPath(output));
+
+static string SourceFile([CallerFilePath] string file = "") => file;
