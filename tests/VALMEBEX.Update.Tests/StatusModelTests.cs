@@ -161,7 +161,7 @@ namespace VALMEBEX.Update.Tests
         [Fact]
         public async Task RelaysTheUpdatersCancel()
         {
-            ObjectFactory.Configure(x => x.For<IEventLogListener>().Singleton().Use<EventLogListener>());
+            ObjectFactory.Configure(x => x.For<IEventLogListener>().Use<EventLogListener>().Singleton());
             try
             {
                 var model = locator.Get<IStatusModel>();
