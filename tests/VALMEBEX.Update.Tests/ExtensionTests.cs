@@ -72,7 +72,7 @@ namespace VALMEBEX.Update.Tests
                 File.Copy(exe, Path.Combine(folder, name + ".exe"));
                 File.WriteAllText(Path.Combine(folder, "readme.txt"), "one");
                 locator.Get<IFolderChecksumHandler>().CreateChecksumFile(folder, false);
-                if (name.StartsWith("Bad"))
+                if (name == "Bad" + id)
                 {
                     File.WriteAllText(Path.Combine(folder, "readme.txt"), "two");
                 }
