@@ -143,9 +143,6 @@ namespace VALMEBEX.Update
                 case InstallResult.RolledBack:
                     EndRun(progressLogger, I18N.ProgressLogUpdateRolledback, false);
                     break;
-                case InstallResult.DownloadFailed:
-                    EndRun(progressLogger, I18N.ProgressLogUpdateDownloadFailed, false);
-                    break;
                 default:
                     EndRun(progressLogger, I18N.ProgressLogUpdateError, false);
                     break;

@@ -16,7 +16,7 @@ namespace VALMEBEX.Update.Stubs
 {
     public class ServiceManager : IServiceController, IServiceInformation
     {
-        public const string EventSource = "eResept Forskrivningsmodul Server";
+        private const string EventSource = "eResept Forskrivningsmodul Server";
 
         private readonly string serviceName;
         private readonly string executablePath;

@@ -12,7 +12,6 @@ namespace System.Data.SqlServerCe
         public SqlCeCommand()
         {
             CommandType = CommandType.Text;
-            UpdatedRowSource = UpdateRowSource.None;
         }
 
         public SqlCeCommand(string commandText) : this()

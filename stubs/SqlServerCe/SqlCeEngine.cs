@@ -5,7 +5,7 @@ using System.Data.SQLite;
 
 namespace System.Data.SqlServerCe
 {
-    public sealed class SqlCeEngine : IDisposable
+    public sealed class SqlCeEngine
     {
         private readonly string connectionString;
 
@@ -18,10 +18,6 @@ namespace System.Data.SqlServerCe
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             SQLiteConnection.CreateFile((string)builder["Data Source"]);
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -23,12 +23,6 @@ namespace System.Data.SqlServerCe
             Size = size;
         }
 
-        public SqlCeParameter(string parameterName, object value) : this()
-        {
-            ParameterName = parameterName;
-            Value = value;
-        }
-
         public SqlDbType SqlDbType
         {
             set
@@ -36,13 +30,8 @@ namespace System.Data.SqlServerCe
                 switch (value)
                 {
                     case SqlDbType.Int: DbType = DbType.Int32; break;
-                    case SqlDbType.BigInt: DbType = DbType.Int64; break;
-                    case SqlDbType.SmallInt: DbType = DbType.Int16; break;
                     case SqlDbType.Bit: DbType = DbType.Boolean; break;
                     case SqlDbType.DateTime: DbType = DbType.DateTime; break;
-                    case SqlDbType.UniqueIdentifier: DbType = DbType.Guid; break;
-                    case SqlDbType.Float: DbType = DbType.Double; break;
-                    case SqlDbType.VarBinary: case SqlDbType.Image: DbType = DbType.Binary; break;
                     default: DbType = DbType.String; break;
                 }
             }

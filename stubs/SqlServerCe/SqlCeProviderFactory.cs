@@ -37,21 +37,6 @@ namespace System.Data.SqlServerCe
             return new SqlCeConnection();
         }
 
-        public override DbCommand CreateCommand()
-        {
-            return new SqlCeCommand();
-        }
-
-        public override DbParameter CreateParameter()
-        {
-            return new SqlCeParameter();
-        }
-
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder()
-        {
-            return new DbConnectionStringBuilder();
-        }
-
         public object GetService(Type serviceType)
         {
             return serviceType == typeof(DbProviderServices) ? SqlCeProviderServices.Instance : null;

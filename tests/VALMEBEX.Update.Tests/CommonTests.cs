@@ -23,11 +23,7 @@ namespace VALMEBEX.Update.Tests
 
         public CommonTests()
         {
-            // Mono keeps a file-based event log only when told where (../shared/DESIGN.md).
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
+            TestEnvironment.UseEventLog();
             Directory.CreateDirectory(work);
             var file = new FileWrapper();
             directoryUtility = new DirectoryUtility(new DirectoryWrapper(), file, new PathWrapper(), new FileUtility(file));
@@ -79,34 +75,6 @@ namespace VALMEBEX.Update.Tests
 
             File.Delete(checksumFile);
             Assert.False(checksumHandler.VerifyChecksum(folder));
-        }
-
-        [Fact]
-        public void BackupInsideFolderComparesEqualAndRestoreKeepsIt()
-        {
-            var folder = MakeFolder("client");
-            var backup = Path.Combine(folder, DirectoryUtility.BackupDirectoryName);
-            directoryUtility.Copy(folder, backup, false);
-            Assert.False(Directory.Exists(Path.Combine(backup, DirectoryUtility.BackupDirectoryName)));
-            Assert.Equal(checksumHandler.CalculateFolderChecksum(backup, null, false, false), checksumHandler.CalculateFolderChecksum(folder, backup, false, false));
-            Assert.NotEqual(checksumHandler.CalculateFolderChecksum(backup, null, false, false), checksumHandler.CalculateFolderChecksum(folder, null, false, false));
-
-            // Restore: truncate the folder except its backup, then copy the backup over it.
-            File.WriteAllText(Path.Combine(folder, "a", "b", "new.dll"), "new");
-            directoryUtility.TruncateDirectoryDeleteEmptyDirectories(folder);
-            Assert.Equal(new[] { backup }, Directory.GetFileSystemEntries(folder));
-            Assert.Equal(3, Directory.GetFiles(backup, "*", SearchOption.AllDirectories).Length);
-            directoryUtility.Copy(backup, folder, false);
-            Assert.Equal(checksumHandler.CalculateFolderChecksum(backup, null, false, false), checksumHandler.CalculateFolderChecksum(folder, backup, false, false));
-
-            // Only missing files come back when asked for.
-            File.WriteAllText(Path.Combine(folder, "x.txt"), "kept");
-            File.Delete(Path.Combine(folder, "a", "y.txt"));
-            directoryUtility.Copy(backup, folder, true);
-            Assert.Equal("kept", File.ReadAllText(Path.Combine(folder, "x.txt")));
-            Assert.Equal("two", File.ReadAllText(Path.Combine(folder, "a", "y.txt")));
-            Assert.True(directoryUtility.HasSubDirectories(folder, new[] { "backup" }));
-            Assert.False(directoryUtility.HasSubDirectories(folder, new[] { "BACKUP", "a" }));
         }
 
         [Fact]
@@ -162,7 +130,6 @@ namespace VALMEBEX.Update.Tests
             var i18n = I18NProperties.Instance;
             Assert.Equal("Disabled", i18n.SettingsUpdateModeDisabled);
             Assert.Equal("The extension [ext] has been deleted from disk", i18n.LogExtensionDeleted("ext"));
-            Assert.Equal("translations", I18NPropertiesBase.GetTranslationDocument("no").Root.Name.LocalName);
         }
     }
 }

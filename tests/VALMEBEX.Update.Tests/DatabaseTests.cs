@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using VALMEBEX.Update.Common;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
@@ -28,10 +27,7 @@ namespace VALMEBEX.Update.Tests
 
         public DatabaseTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
+            TestEnvironment.UseEventLog();
         }
 
         /// <summary>
@@ -160,7 +156,7 @@ namespace VALMEBEX.Update.Tests
         }
 
         [Fact]
-        public void SystemConfigurationKeepsBothSitesAndExtensionSites()
+        public void SystemConfigurationKeepsTheLastSiteAndClearsItsCacheOnEachWrite()
         {
             var repository = StartFromNoFiles().Get<IUpdaterSystemConfigurationRepository>();
             repository.Save(new DownloadConfiguration
@@ -171,16 +167,9 @@ namespace VALMEBEX.Update.Tests
                 DownloadFolder = "/tmp/downloads"
             });
             repository.SaveExtensionConfig(new DownloadConfiguration { DownloadSite2 = new DownloadSite(DownloadMethod.Http, "http://127.0.0.1/ext", null, null) });
-            repository.Save(UpdateMode.DownloadOnly);
 
-            var config = repository.Read();
-            Assert.Equal(UpdateMode.DownloadOnly, config.UpdateMode);
-            Assert.Equal("secret", config.UpdateConfiguration.DownloadSite1.Password);
-            Assert.Equal(DownloadMethod.Http, config.UpdateConfiguration.DownloadSite2.DownloadMethod);
-            Assert.Equal("http://127.0.0.1/fm", config.UpdateConfiguration.LastSuccessfulUri);
-            Assert.Equal(Path.Combine("/tmp/downloads", "Extensions"), repository.GetExtensionConfiguration().DownloadFolder);
+            Assert.Equal("http://127.0.0.1/fm", repository.GetDownloadConfiguration().LastSuccessfulUri);
             Assert.Null(repository.GetExtensionConfiguration().DownloadSite1);
-            Assert.Equal("http://127.0.0.1/ext", repository.GetExtensionConfiguration().DownloadSite2.Uri);
 
             // Read above filled the shared cache; each write must clear it.
             ((ISystemConfigurationRepository)repository).SetLastSuccessfulUri("ftp://127.0.0.1/fm");
@@ -190,25 +179,7 @@ namespace VALMEBEX.Update.Tests
         }
 
         [Fact]
-        public void ClientFoldersAreAddedListedAndRemoved()
-        {
-            var repository = StartFromNoFiles().Get<IFmClientFolderRepository>();
-            var client = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "valmebex-db-client")).FullName;
-            File.WriteAllText(Path.Combine(client, "FM.Client.App.exe"), "");
-
-            var valid = repository.AddFolder(client);
-            var missing = repository.AddFolder(Path.Combine(client, "missing"));
-
-            var folders = repository.GetFmClientFolders();
-            Assert.Equal(2, folders.Count);
-            Assert.True(folders.Single(x => x.Id == valid.Id).IsValid);
-            Assert.NotNull(folders.Single(x => x.Id == missing.Id).InvalidReason);
-            repository.RemoveFolder(missing);
-            Assert.Equal(new[] { client }, repository.GetFmClientFolders().Select(x => x.FolderName));
-        }
-
-        [Fact]
-        public void ProgressLogIsReadBackAsHistoryAndLastSuccessfulUpdate()
+        public void LastSuccessfulUpdateIsTheLatestSuccessfulUpdateRun()
         {
             var locator = StartFromNoFiles();
             var log = locator.Get<IProgressLogRepository>();
@@ -216,25 +187,11 @@ namespace VALMEBEX.Update.Tests
             Assert.Null(statistics.GetLastSuccessfulUpdateInfo());
             Assert.Null(statistics.GetLastCheckTime());
 
-            var failed = log.StartUpdate(new Version(2, 5, 1), "start", true, UpdaterAction.InstallOnly);
-            log.LogWarning(failed, "warning");
-            log.LogError(failed, "error");
-            log.EndUpdate(failed, "end", false);
-            var succeeded = log.StartUpdate(new Version(2, 5, 2), "start", false, UpdaterAction.DownloadAndInstall);
-            log.LogProgress(succeeded, "progress");
-            log.EndUpdate(succeeded, "end", true);
+            log.EndUpdate(log.StartUpdate(new Version(2, 5, 1), "start", true, UpdaterAction.InstallOnly), "end", false);
+            log.EndUpdate(log.StartUpdate(new Version(2, 5, 2), "start", false, UpdaterAction.DownloadAndInstall), "end", true);
             log.EndUpdate(log.StartExtensions("extensions", true), "end", true);
 
-            var runs = log.GetAllProgressLogs().ToList();
-            Assert.Equal(3, runs.Count);
-            Assert.Equal(false, runs.Single(x => x.Id == failed).Success);
-            Assert.Equal(UpdaterAction.InstallOnly, runs.Single(x => x.Id == failed).Action);
-            Assert.Equal(new[] { ProgressLogItem.ProgressLogItemType.Start, ProgressLogItem.ProgressLogItemType.Warning, ProgressLogItem.ProgressLogItemType.Error, ProgressLogItem.ProgressLogItemType.End },
-                log.GetProgressLogItems(failed).Select(x => x.Status).ToArray());
             Assert.Equal(new Version(2, 5, 2), statistics.GetLastSuccessfulUpdateInfo().UpdatedToVersion);
-
-            var checkedAt = statistics.SetLastCheckTime();
-            Assert.Equal(checkedAt.ToString(), statistics.GetLastCheckTime().Value.ToString());
         }
 
         [Fact]

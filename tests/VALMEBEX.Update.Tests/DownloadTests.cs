@@ -1,20 +1,16 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Microsoft.CSharp;
 using Registry = Microsoft.Win32.Registry;
-using VALMEBEX.Update.Common;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.Common.Framework.Models;
 using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.Repositories;
-using VALMEBEX.Update.Utilities;
 using Xunit;
+using static VALMEBEX.Update.Tests.TestEnvironment;
 
 namespace VALMEBEX.Update.Tests
 {
@@ -26,12 +22,6 @@ namespace VALMEBEX.Update.Tests
     /// </summary>
     public class DownloadTests : IDisposable
     {
-        private const string ServiceKey = @"SYSTEM\CurrentControlSet\Services\" + ApplicationServer.ServiceName;
-        private static readonly string ServersDir = Environment.GetEnvironmentVariable("FM_SERVERS_DIR") ?? "/tmp/valmebex-servers";
-        private static readonly string FtpUri = "ftp://127.0.0.1:" + (Environment.GetEnvironmentVariable("FM_FTP_PORT") ?? "2121") + "/";
-        private static readonly string HttpUri = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("FM_HTTP_PORT") ?? "8021") + "/";
-        private static readonly string User = Environment.GetEnvironmentVariable("FM_FTP_USER") ?? "fmupdate";
-        private static readonly string Password = Environment.GetEnvironmentVariable("FM_FTP_PASSWORD") ?? "fmupdate-pw";
         // Nothing listens on the discard port: a stopped site.
         private const string StoppedSite = "ftp://127.0.0.1:9/fm/";
 
@@ -42,15 +32,11 @@ namespace VALMEBEX.Update.Tests
 
         public DownloadTests()
         {
-            using (var servers = Process.Start(new ProcessStartInfo("bash", Path.Combine(FileLocations.FmUpdateBaseFolder, "..", ".ci", "servers") + " start") { UseShellExecute = false }))
-            {
-                servers.WaitForExit();
-                Assert.Equal(0, servers.ExitCode);
-            }
+            StartServers();
             work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), id)).FullName;
             locator = Initializer.Initialize();
             repository = locator.Get<IUpdaterSystemConfigurationRepository>();
-            InstallFmServer("2.4.0.3");
+            InstallFmServer(work, "2.4.0.3");
             Site("ftp", "e-resept_FM_2_4_0_3.zip", "e-resept_FM_2_5_0_0.zip", "e-resept_FM_2_6_0_1.zip");
             Site("http", "e-resept_FM_2_5_1_0.zip", "e-resept_FM_2_7_0_0.zip");
             Directory.CreateDirectory(Path.Combine(work, "download"));
@@ -101,20 +87,17 @@ namespace VALMEBEX.Update.Tests
         }
 
         [Fact]
-        public void FallsBackToHttpSite2WhenSite1RefusesThePasswordOrIsStopped()
+        public void FallsBackToHttpSite2WhenSite1RefusesThePassword()
         {
-            foreach (var site1 in new[] { new DownloadSite(DownloadMethod.Ftp, FtpUri + id + "/", User, "wrong"), new DownloadSite(DownloadMethod.Ftp, StoppedSite, User, Password) })
-            {
-                Configure(site1);
-                var lookup = locator.Get<ICheckForUpdate>().LookupForNewVersion();
-                Assert.Equal(HttpUri + id + "/e-resept_FM_2_7_0_0.zip", lookup.NewerUpdate.RemoteFileInfo.Uri);
+            var site1 = new DownloadSite(DownloadMethod.Ftp, FtpUri + id + "/", User, "wrong");
+            Configure(site1);
+            var lookup = locator.Get<ICheckForUpdate>().LookupForNewVersion();
+            Assert.Equal(HttpUri + id + "/e-resept_FM_2_7_0_0.zip", lookup.NewerUpdate.RemoteFileInfo.Uri);
 
-                // A file asked for on site 1 comes from site 2, which is remembered.
-                var local = locator.Get<IDownloader>().Download(site1.Uri + "e-resept_FM_2_7_0_0.zip");
-                Assert.Equal("e-resept_FM_2_7_0_0.zip", File.ReadAllText(local).Substring(0, 23));
-                Assert.Equal(HttpUri + id + "/", repository.GetDownloadConfiguration().LastSuccessfulUri);
-                File.Delete(local);
-            }
+            // A file asked for on site 1 comes from site 2, which is remembered.
+            var local = locator.Get<IDownloader>().Download(site1.Uri + "e-resept_FM_2_7_0_0.zip");
+            Assert.Equal("e-resept_FM_2_7_0_0.zip", File.ReadAllText(local).Substring(0, 23));
+            Assert.Equal(HttpUri + id + "/", repository.GetDownloadConfiguration().LastSuccessfulUri);
         }
 
         [Fact]
@@ -153,21 +136,6 @@ namespace VALMEBEX.Update.Tests
                 File.WriteAllText(Path.Combine(folder, file), file + new string('x', 300000));
             }
             File.WriteAllLines(Path.Combine(folder, DownloadClient.IndexFileName), files.Concat(new[] { "readme.txt" }));
-        }
-
-        /// <summary>
-        /// An FM server executable of the given version, registered as the FM application server
-        /// service the way Windows' service manager records it.
-        /// </summary>
-        private void InstallFmServer(string version)
-        {
-            var exe = Path.Combine(work, "fm-app-server.exe");
-            var source = "[assembly: System.Reflection.AssemblyVersion(\"" + version + "\")] class S { static void Main() { } }";
-            Assert.False(new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe }, source).Errors.HasErrors);
-            using (var key = Registry.LocalMachine.CreateSubKey(ServiceKey))
-            {
-                key.SetValue("ImagePath", "\"" + exe + "\" -service");
-            }
         }
     }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.CodeDom.Compiler;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.CSharp;
-using VALMEBEX.Update.Common;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.I18N;
@@ -16,6 +14,7 @@ using VALMEBEX.Update.Prerequisites;
 using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.Repositories.Impl;
 using Xunit;
+using static VALMEBEX.Update.Tests.TestEnvironment;
 
 namespace VALMEBEX.Update.Tests
 {
@@ -25,9 +24,7 @@ namespace VALMEBEX.Update.Tests
     /// </summary>
     public class ExtensionTests : IDisposable
     {
-        private const string User = "fmupdate", Password = "fmupdate-pw";
-        private static readonly string FtpRoot = Path.Combine(Environment.GetEnvironmentVariable("FM_SERVERS_DIR") ?? "/tmp/valmebex-servers", "ftp");
-        private static readonly string FtpUri = "ftp://127.0.0.1:" + (Environment.GetEnvironmentVariable("FM_FTP_PORT") ?? "2121") + "/";
+        private static readonly string FtpRoot = Path.Combine(ServersDir, "ftp");
         private static I18NProperties I18N { get { return I18NProperties.Instance; } }
 
         private readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -37,14 +34,10 @@ namespace VALMEBEX.Update.Tests
 
         public ExtensionTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
-
+            UseEventLog();
             work = Path.Combine(Path.GetTempPath(), "ext-tests-" + id);
             Directory.CreateDirectory(work);
-            Shell("bash", Path.Combine(FileLocations.FmUpdateBaseFolder, "..", ".ci", "servers") + " start");
+            StartServers();
             locator = Initializer.Initialize();
             downloadConfiguration = locator.Get<IUpdaterSystemConfigurationRepository>().GetDownloadConfiguration();
         }
@@ -182,15 +175,6 @@ namespace VALMEBEX.Update.Tests
             var folder = Directory.CreateDirectory(Path.Combine(FtpRoot, name)).FullName;
             Shell("chmod", "777 " + folder);
             return folder;
-        }
-
-        private static void Shell(string command, string arguments)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(command, arguments) { UseShellExecute = false }))
-            {
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
         }
     }
 }

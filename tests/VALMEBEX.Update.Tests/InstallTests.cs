@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.ServiceProcess;
 using ICSharpCode.SharpZipLib.Zip;
 using StructureMap;
@@ -18,6 +16,7 @@ using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.Stubs;
 using VALMEBEX.Update.Utilities;
 using Xunit;
+using static VALMEBEX.Update.Tests.TestEnvironment;
 
 namespace VALMEBEX.Update.Tests
 {
@@ -40,10 +39,7 @@ namespace VALMEBEX.Update.Tests
 
         public InstallTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
+            UseEventLog();
             locator = Initializer.Initialize();
             client = Folder("client", "FM.Client.App.exe", "client.dll");
             server = Folder("server", "server.dll");
@@ -157,18 +153,32 @@ namespace VALMEBEX.Update.Tests
         {
             var backupManager = locator.Get<IDirectoryBackupManager>();
             var backup = Path.Combine(client, "backup");
+            Folder("client", "sub/deep/deep.dll");
 
             backupManager.Backup(client, backup);
             Assert.True(backupManager.Verify(client, backup));
             Assert.Equal(new[] { "FM.Client.App.exe", "client.dll" }, Files(backup));
+            Assert.False(Directory.Exists(Path.Combine(backup, "backup")));
             File.WriteAllText(Path.Combine(client, "client.dll"), "changed");
             File.WriteAllText(Path.Combine(client, "extra.dll"), "extra");
+            Directory.CreateDirectory(Path.Combine(client, "plugins"));
             Assert.False(backupManager.Verify(client, backup));
 
             backupManager.Restore(backup, client);
             Assert.True(backupManager.Verify(client, backup));
             Assert.Equal(new[] { "FM.Client.App.exe", "client.dll" }, Files(client));
             Assert.Equal("client.dll", File.ReadAllText(Path.Combine(client, "client.dll")));
+            Assert.True(File.Exists(Path.Combine(client, "sub", "deep", "deep.dll")));
+            var directories = locator.Get<IDirectoryUtility>();
+            Assert.True(directories.HasSubDirectories(client, new[] { "backup" }));
+            Assert.False(directories.HasSubDirectories(client, new[] { "BACKUP", "sub" }));
+
+            // Only missing files come back; the changed one stays, so the restored folder fails its check.
+            File.WriteAllText(Path.Combine(client, "client.dll"), "kept");
+            File.Delete(Path.Combine(client, "sub", "deep", "deep.dll"));
+            Assert.Throws<ClientRestoreFailedException>(() => locator.Get<IRestoreClientFiles>().RestoreMissingClientFilesInFolder(client));
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(client, "client.dll")));
+            Assert.True(File.Exists(Path.Combine(client, "sub", "deep", "deep.dll")));
             Assert.Throws<ClientRestoreFailedException>(() => locator.Get<IRestoreClientFiles>().RestoreMissingClientFilesInFolder(server));
         }
 
@@ -277,16 +287,6 @@ namespace VALMEBEX.Update.Tests
         private static string[] Files(string folder)
         {
             return Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal).ToArray();
-        }
-
-        /// <summary>
-        /// The server's executable, an assembly of that version.
-        /// </summary>
-        private static void ServerExe(string folder, string version)
-        {
-            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("fm-app-server") { Version = new Version(version) }, AssemblyBuilderAccess.Save, folder);
-            assembly.DefineDynamicModule("fm-app-server", "fm-app-server.exe");
-            assembly.Save("fm-app-server.exe");
         }
 
         /// <summary>

@@ -35,10 +35,7 @@ namespace VALMEBEX.Update.Tests
 
         public RunnerTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
+            TestEnvironment.UseEventLog();
             Directory.CreateDirectory(work);
         }
 

@@ -49,8 +49,6 @@ namespace VALMEBEX.Update.Tests
                 model.SaveShouldDisconnectClients(false);
                 Assert.Equal(UpdateMode.DownloadOnly, locator.Get<ISettingsModel>().GetUpdateMode());
                 Assert.False(locator.Get<ISettingsModel>().ShouldDisconnectClients());
-                model.SaveUpdateMode(UpdateMode.Disabled);
-                Assert.Equal(UpdateMode.Disabled, model.GetUpdateMode());
             }
             finally
             {

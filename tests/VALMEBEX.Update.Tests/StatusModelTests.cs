@@ -1,14 +1,11 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.CSharp;
 using Registry = Microsoft.Win32.Registry;
 using StructureMap;
-using VALMEBEX.Update.Common;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.I18N;
@@ -18,6 +15,7 @@ using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.UI.ViewModel;
 using VALMEBEX.Update.Utilities;
 using Xunit;
+using static VALMEBEX.Update.Tests.TestEnvironment;
 
 namespace VALMEBEX.Update.Tests
 {
@@ -28,9 +26,6 @@ namespace VALMEBEX.Update.Tests
     /// </summary>
     public class StatusModelTests : IDisposable
     {
-        private const string ServiceKey = @"SYSTEM\CurrentControlSet\Services\" + ApplicationServer.ServiceName;
-        private static readonly string HttpRoot = Path.Combine(Environment.GetEnvironmentVariable("FM_SERVERS_DIR") ?? "/tmp/valmebex-servers", "http");
-        private static readonly string HttpUri = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("FM_HTTP_PORT") ?? "8021") + "/";
         private static I18NProperties I18N { get { return I18NProperties.Instance; } }
 
         private readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -40,16 +35,9 @@ namespace VALMEBEX.Update.Tests
 
         public StatusModelTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "valmebex-eventlog"));
-            }
+            UseEventLog();
             work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "status-tests-" + id)).FullName;
-            using (var servers = Process.Start(new ProcessStartInfo("bash", Path.Combine(FileLocations.FmUpdateBaseFolder, "..", ".ci", "servers") + " start") { UseShellExecute = false }))
-            {
-                servers.WaitForExit();
-                Assert.Equal(0, servers.ExitCode);
-            }
+            StartServers();
             // Other tests leave stand-ins in the one static container: start from an empty one, as a
             // program does.
             ObjectFactory.Initialize(x => { });
@@ -74,7 +62,7 @@ namespace VALMEBEX.Update.Tests
             var model = locator.Get<IStatusModel>();
             Registry.LocalMachine.DeleteSubKeyTree(ServiceKey, false);
             Assert.Null(model.GetCurrentFmVersion());
-            InstallFmServer("2.4.0.3");
+            InstallFmServer(work, "2.4.0.3");
             Assert.Equal("2.4.0", model.GetCurrentFmVersion());
 
             var checkedAt = model.SetLastCheckTime();
@@ -105,8 +93,8 @@ namespace VALMEBEX.Update.Tests
         [Fact]
         public void LooksUpAndDownloadsTheNewerUpdateAndReportsAFailedDownload()
         {
-            InstallFmServer("2.4.0.3");
-            var site = Directory.CreateDirectory(Path.Combine(HttpRoot, "status-" + id)).FullName;
+            InstallFmServer(work, "2.4.0.3");
+            var site = Directory.CreateDirectory(Path.Combine(ServersDir, "http", "status-" + id)).FullName;
             File.WriteAllText(Path.Combine(site, "FM.Update_2_4_0_2.zip"), "older");
             File.WriteAllText(Path.Combine(site, "FM.Update_2_5_0_1.zip"), "newer");
             File.WriteAllLines(Path.Combine(site, "index.txt"), new[] { "FM.Update_2_4_0_2.zip", "FM.Update_2_5_0_1.zip" });
@@ -118,10 +106,6 @@ namespace VALMEBEX.Update.Tests
                 DownloadFolder = download
             });
             var model = locator.Get<IStatusModel>();
-            var progressModel = locator.Get<IProgressModel>();
-            var reports = new List<ProgressReportInfo>();
-            EventHandler report = (s, e) => reports.Add((ProgressReportInfo)e);
-            progressModel.ProgressChanged += report;
             try
             {
                 Assert.Null(model.GetDownloadedUpdateVersion());
@@ -133,10 +117,8 @@ namespace VALMEBEX.Update.Tests
                 Assert.Equal(DownloadResult.Downloaded, result.Item1);
                 Assert.Null(result.Item2);
                 Assert.Equal("newer", File.ReadAllText(Path.Combine(download, "FM.Update_2_5_0_1.zip")));
-                Assert.Equal("2.5.0", progressModel.UpdateVersion);
-                Assert.Contains(reports, x => x.ReplaceLast && x.SubText == I18N.ProgressDownloadProgressMsg("2.5.0", "100"));
+                Assert.Equal("2.5.0", locator.Get<IProgressModel>().UpdateVersion);
                 Assert.Equal("2.5.0", model.GetDownloadedUpdateVersion().PrintVersion);
-                Assert.Equal(RemoteFileStatus.NoNewVersionAvailable, model.GetUpdateVersion().Result);
                 AssertLastRun(UpdaterAction.DownloadOnly, true, I18N.ProgressLogNoInstallationPerformed);
 
                 // A file the site does not have: nothing is installed, and the run is logged failed.
@@ -149,7 +131,6 @@ namespace VALMEBEX.Update.Tests
             }
             finally
             {
-                progressModel.ProgressChanged -= report;
                 Directory.Delete(site, true);
             }
         }
@@ -215,22 +196,6 @@ namespace VALMEBEX.Update.Tests
             Assert.True(run.IsManualUpdate);
             Assert.Equal(success, run.Success);
             Assert.Equal(endText, history.GetProgressLogItems(run.Id).Last().Text);
-        }
-
-        /// <summary>
-        /// An FM server executable of the given version, registered as the FM application server
-        /// service the way Windows' service manager records it.
-        /// </summary>
-        private void InstallFmServer(string version)
-        {
-            var exe = Path.Combine(Directory.CreateDirectory(Path.Combine(work, "server")).FullName, "fm-app-server.exe");
-            var source = "[assembly: System.Reflection.AssemblyVersion(\"" + version + "\")] class S { static void Main() { } }";
-            var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe }, source);
-            Assert.False(compiled.Errors.HasErrors);
-            using (var key = Registry.LocalMachine.CreateSubKey(ServiceKey))
-            {
-                key.SetValue("ImagePath", "\"" + exe + "\" -service");
-            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace VALMEBEX.Update.Utilities
 
         public string GetApplicationServerFolder()
         {
-            var executable = GetExecutable();
+            var executable = serviceInformation.GetExecutablePath(ServiceName);
             var folder = executable == null ? null : Path.GetDirectoryName(executable);
             return folder != null && Directory.Exists(folder) ? folder : null;
         }
@@ -44,7 +44,7 @@ namespace VALMEBEX.Update.Utilities
         /// </summary>
         public Version GetInstalledVersion()
         {
-            var executable = GetExecutable();
+            var executable = serviceInformation.GetExecutablePath(ServiceName);
             try
             {
                 return executable == null ? null : checkAssemblyVersion.GetAssemblyVersion(executable);
@@ -119,11 +119,6 @@ namespace VALMEBEX.Update.Utilities
         private ServiceControllerStatus? Status
         {
             get { return serviceInformation.Exists(ServiceName) ? serviceController.GetStatus(ServiceName) : (ServiceControllerStatus?)null; }
-        }
-
-        private string GetExecutable()
-        {
-            return serviceInformation.Exists(ServiceName) ? serviceInformation.GetExecutablePath(ServiceName) : null;
         }
     }
 }

@@ -195,7 +195,7 @@ namespace VALMEBEX.Update.Common.Utilities
             }
         }
 
-        private static string RelativePath(string parent, string child)
+        internal static string RelativePath(string parent, string child)
         {
             return Path.GetFullPath(child).Substring(Path.GetFullPath(parent).TrimEnd(Path.DirectorySeparatorChar).Length + 1);
         }

@@ -40,10 +40,7 @@ namespace VALMEBEX.Update.Common.Utilities
                 try
                 {
                     // Inside the try, so that a download folder that cannot be made fails the download.
-                    if (!directory.Exists(configuration.DownloadFolder))
-                    {
-                        directory.CreateDirectory(configuration.DownloadFolder);
-                    }
+                    directory.CreateDirectory(configuration.DownloadFolder);
                     var localFile = path.Combine(configuration.DownloadFolder, fileName);
                     downloadClient.DownloadFile(site, fileName, localFile, progressModel.ReportProgressInPercentage);
                     systemConfigurationRepository.SetLastSuccessfulUri(site.Uri);

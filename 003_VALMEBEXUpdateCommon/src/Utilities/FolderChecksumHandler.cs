@@ -76,12 +76,11 @@ namespace VALMEBEX.Update.Common.Utilities
 
         private List<string> GetListing(string folder, string skipFolder, bool excludeChecksumFile)
         {
-            var root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             var checksumFile = Path.GetFullPath(path.Combine(folder, ChecksumFileName));
             return directoryUtility.GetFiles(folder, skipFolder)
                 .Select(Path.GetFullPath)
                 .Where(x => !excludeChecksumFile || !string.Equals(x, checksumFile, StringComparison.OrdinalIgnoreCase))
-                .Select(x => new { FullName = x, Relative = x.Substring(root.Length).Replace('\\', '/') })
+                .Select(x => new { FullName = x, Relative = DirectoryUtility.RelativePath(folder, x).Replace('\\', '/') })
                 .OrderBy(x => x.Relative, StringComparer.Ordinal)
                 .Select(x => FileChecksum(x.FullName) + " " + x.Relative)
                 .ToList();

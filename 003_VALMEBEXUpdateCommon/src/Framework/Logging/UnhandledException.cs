@@ -8,10 +8,5 @@ namespace VALMEBEX.Update.Common.Framework.Logging
         {
             AdditionalDataParams = new object[] { e.ToString() };
         }
-
-        protected override string Text
-        {
-            get { return "Unhandled exception"; }
-        }
     }
 }
