@@ -54,14 +54,13 @@ namespace VALMEBEX.Update
       For<IActiveNotificationSender>().Use<ActiveNotificationSender>();
       For<IRunFmExtensions>().Use<RunFmExtensions>();
       For<IExtensionsManager>().Use<ExtensionsManager>();
-      For<IExtensionsLogger>().Singleton().Use<ExtensionsLogger>();
+      For<IExtensionsLogger>().Singleton().Use<Common.Framework.Logging.ExtensionsLogger>();
       ForSingletonOf<IScheduleManager>().Use<ScheduleManager>();
 
       For<IStatusModel>().Use<StatusModel>();
       For<IProgressModel>().Singleton().Use<ProgressModel>();
       For<ISettingsModel>().Use<SettingsModel>();
       For<IAdvancedSettingsModel>().Use<AdvancedSettingsModel>();
-      For<IHistoryModel>().Use<HistoryModel>();
       // The advanced settings also edit the meta updater's sites, kept in its own database.
       For<IMetaUpdaterSystemConfigurationRepository>().Use<MetaUpdaterSystemConfigurationRepository>();
       For<IDataContextProvider<FmUpdateMetaDataContext>>().Use<MetaDataContextProvider>();

@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using VALMEBEX.Update.Common.Framework.I18N;
+using VALMEBEX.Update.Common.Utilities;
 using VALMEBEX.Update.DataObjects;
 using VALMEBEX.Update.Repositories;
 
@@ -59,17 +60,34 @@ namespace VALMEBEX.Update.Stubs
             return File.Exists(databaseFile);
         }
 
+        /// <summary>
+        /// Whether the database file can be opened for writing.
+        /// </summary>
         public bool HasPermission()
         {
-            return true;
+            try
+            {
+                using (File.Open(databaseFile, FileMode.Open, FileAccess.ReadWrite))
+                {
+                    return true;
+                }
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
-        /// 0 (unknown) counts as an inconclusive pass.
+        /// Free space of the drive that holds the database file, in MB.
         /// </summary>
         public int AvailableMBytes()
         {
-            return 0;
+            return (int)(new DirectoryWrapper().GetFreeSpace(databaseFile) / 1048576);
         }
 
         public int BackupSizeEstimate()
@@ -128,9 +146,12 @@ namespace VALMEBEX.Update.Stubs
             return "FM database stand-in";
         }
 
+        /// <summary>
+        /// The file's size against the limit that FmServerRepository applies.
+        /// </summary>
         public bool IsDatabaseToBigToUpdate()
         {
-            return false;
+            return BackupSizeEstimate() > FmServerRepository.ExpressMaxMBytes * 0.9;
         }
     }
 }

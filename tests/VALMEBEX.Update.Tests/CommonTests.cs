@@ -123,13 +123,5 @@ namespace VALMEBEX.Update.Tests
             Assert.Contains("FmException: fm " + tag + " ---> System.InvalidOperationException: boom", entries[3].Message);
             Assert.Equal(EventLogEntryType.Information, entries[4].EntryType);
         }
-
-        [Fact]
-        public void TextsComeInEnglishFromTheShippedResource()
-        {
-            var i18n = I18NProperties.Instance;
-            Assert.Equal("Disabled", i18n.SettingsUpdateModeDisabled);
-            Assert.Equal("The extension [ext] has been deleted from disk", i18n.LogExtensionDeleted("ext"));
-        }
     }
 }

@@ -127,7 +127,11 @@ namespace VALMEBEX.Update.Tests
             using (var command = connection.CreateCommand())
             {
                 command.Transaction = transaction;
-                command.CommandText = "insert into UpdaterStatistics (Id, Value) values ('" + id + "', 'done')";
+                command.CommandText = "insert into UpdaterStatistics (Id, Value) values (@id, 'done')";
+                var parameter = command.CreateParameter();
+                parameter.ParameterName = "@id";
+                parameter.Value = id;
+                command.Parameters.Add(parameter);
                 command.ExecuteNonQuery();
             }
         }

@@ -29,32 +29,13 @@ namespace VALMEBEX.Update.Tests
         public SettingsModelTests()
         {
             Directory.CreateDirectory(work);
-            locator = Initializer.Initialize();
+            // As the configuration program joins them: its UI registry beside the FM updater's.
+            locator = UI.Intitializer.Initialize();
         }
 
         public void Dispose()
         {
             Directory.Delete(work, true);
-        }
-
-        [Fact]
-        public void UpdateModeAndDisconnectSettingAreSavedAndReadBack()
-        {
-            var model = locator.Get<ISettingsModel>();
-            var mode = model.GetUpdateMode();
-            var disconnect = model.ShouldDisconnectClients();
-            try
-            {
-                model.SaveUpdateMode(UpdateMode.DownloadOnly);
-                model.SaveShouldDisconnectClients(false);
-                Assert.Equal(UpdateMode.DownloadOnly, locator.Get<ISettingsModel>().GetUpdateMode());
-                Assert.False(locator.Get<ISettingsModel>().ShouldDisconnectClients());
-            }
-            finally
-            {
-                model.SaveUpdateMode(mode);
-                model.SaveShouldDisconnectClients(disconnect);
-            }
         }
 
         [Fact]

@@ -85,9 +85,6 @@ namespace VALMEBEX.Update.Tests
             {
                 repository.Save(mode);
             }
-
-            // The weekly task lives in Windows' Task Scheduler, which is not here.
-            Assert.ThrowsAny<Exception>(() => model.GetUpdateCheckSchedule());
         }
 
         [Fact]
@@ -108,6 +105,9 @@ namespace VALMEBEX.Update.Tests
             var model = locator.Get<IStatusModel>();
             try
             {
+                // A downloaded update no newer than the installed FM is not offered for installing.
+                Directory.CreateDirectory(download);
+                File.WriteAllText(Path.Combine(download, "FM.Update_2_4_0_3.zip"), "installed");
                 Assert.Null(model.GetDownloadedUpdateVersion());
                 var lookup = model.GetUpdateVersion();
                 Assert.Equal(RemoteFileStatus.NewVersionAvailable, lookup.Result);

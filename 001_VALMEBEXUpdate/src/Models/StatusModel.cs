@@ -80,9 +80,15 @@ namespace VALMEBEX.Update.Models
             return version == null ? null : version.ToString(3);
         }
 
+        /// <summary>
+        /// As the console job installs it: the newest downloaded update, when it is newer than the
+        /// installed FM; null otherwise.
+        /// </summary>
         public FmUpdateFileInfo GetDownloadedUpdateVersion()
         {
-            return checkDownloadedVersion.GetDownloadedVersionInfo();
+            var local = checkDownloadedVersion.GetDownloadedVersionInfo();
+            var current = checkCurrentVersion.GetCurrentVersion();
+            return local == null || (current != null && local.VersionWithRevision <= current) ? null : local;
         }
 
         public DateTime? GetMostRecentCheckForUpdate()

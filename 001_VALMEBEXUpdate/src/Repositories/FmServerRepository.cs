@@ -21,7 +21,7 @@ namespace VALMEBEX.Update.Repositories
         // The M9.6 message history: FM's message table and the type of the messages that may go.
         private const string MessageHistoryTable = "MessageHistory";
         private const string M96MessageType = "M9.6";
-        private const int ExpressMaxMBytes = 10240;
+        public const int ExpressMaxMBytes = 10240;
 
         private readonly IServiceInformation serviceInformation;
         private readonly IUpdaterSystemConfigurationRepository systemConfigurationRepository;

@@ -333,16 +333,8 @@ namespace VALMEBEX.Update.UI.ViewModel
             {
                 canInstall = value;
                 RaisePropertyChanged(x => x.CanInstall);
-                RaisePropertyChanged(x => x.CanInstallLocalUpdate);
-                RaisePropertyChanged(x => x.CanDownloadAndInstallRemoteUpdate);
-                RaisePropertyChanged(x => x.CanDownloadRemoteUpdate);
             }
         }
-
-        // The view model binder enables each update button through Can + its method's name.
-        public bool CanInstallLocalUpdate { get { return CanInstall; } }
-        public bool CanDownloadAndInstallRemoteUpdate { get { return CanInstall; } }
-        public bool CanDownloadRemoteUpdate { get { return CanInstall; } }
 
         public bool CanReduceDatabaseSize
         {
@@ -624,7 +616,7 @@ namespace VALMEBEX.Update.UI.ViewModel
 
         public void UnregisterEventHandlers()
         {
-            // Counterpart of the cancel-handler registration in the constructor. Call it when the
+            // Counterpart of the cancel-handler registration in Initialize. Call it when the
             // screen is closed so CancelUpdate is no longer invoked for this instance.
             ProgressViewModel.UnregisterCancelHandler(CancelUpdate);
         }
