@@ -78,9 +78,9 @@ namespace VALMEBEX.Update
     /// </summary>
     public InstallResult Update(string updateFile, bool ignoreWarnings = false)
     {
-      LockClientFolders();
       try
       {
+        LockClientFolders();
         var result = InstallResult.Failed;
         if (UnzipAndValidateUpdate(updateFile) && AllPrerequisitesPass(ignoreWarnings) && UpdateIsPrepared())
         {

@@ -86,14 +86,16 @@ namespace VALMEBEX.Update.Configuration
         private static IEnumerable<string> GetVideoControllerAdapterCompatibility()
         {
             using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_VideoController"))
+            using (var results = searcher.Get())
             {
+                // Read at once, before the results and the searcher are disposed.
                 return
-                    searcher.Get()
+                    results
                         .Cast<ManagementObject>()
                         .SelectMany(mo => mo.Properties.Cast<PropertyData>(), (mo, property) => new { mo, property })
                         .Where(e => (e.property.Name == "AdapterCompatibility") && e.property.Value != null)
                         .Select(e => e.property.Value.ToString().ToUpper())
-                        .Distinct();
+                        .Distinct().ToList();
             }
         }
 

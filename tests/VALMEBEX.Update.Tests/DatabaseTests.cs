@@ -225,7 +225,7 @@ namespace VALMEBEX.Update.Tests
 
             var config = repository.GetDownloadConfiguration();
             Assert.Equal("changed", config.DownloadSite1.Password);
-            Assert.Equal("http://127.0.0.1/meta", config.DownloadSite2.Uri);
+            Assert.Null(config.DownloadSite2);
             Assert.Equal("/tmp/meta", config.DownloadFolder);
             Assert.Null(config.LastSuccessfulUri);
         }

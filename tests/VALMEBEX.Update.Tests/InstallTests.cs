@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.ServiceProcess;
 using ICSharpCode.SharpZipLib.Zip;
 using StructureMap;
@@ -216,6 +218,24 @@ namespace VALMEBEX.Update.Tests
             Assert.Equal("2.6.0.0", File.ReadAllText(database));
         }
 
+        [Fact]
+        public void ClientFoldersLockedBeforeALockFailsAreUnlockedAgain()
+        {
+            locator.Get<IFmClientFolderRepository>().AddFolder(Folder("client2"));
+            var directoryUtility = new FailingSecondLock();
+            ObjectFactory.Configure(x => x.For<IDirectoryUtility>().Use((IDirectoryUtility)directoryUtility.GetTransparentProxy()));
+            try
+            {
+                Assert.Throws<IOException>(() => locator.Get<IUpdater>().Update(zip));
+            }
+            finally
+            {
+                ObjectFactory.Configure(x => x.ForSingletonOf<IDirectoryUtility>().Use<DirectoryUtility>());
+            }
+            Assert.Single(directoryUtility.Locked);
+            Assert.Contains(directoryUtility.Locked[0], directoryUtility.Unlocked);
+        }
+
         /// <summary>
         /// A run as the orchestrator logs it, cancelling a failed migration as the progress dialog's
         /// cancel button does; the result and the run's progress log.
@@ -315,6 +335,30 @@ namespace VALMEBEX.Update.Tests
             public bool Verify(string sourceDir, string backupDir, string skipFolderInBackupDir = null) { return manager.Verify(sourceDir, backupDir, skipFolderInBackupDir); }
             public void Restore(string sourceDir, string destDir) { manager.Restore(sourceDir, destDir); }
             public void RestoreMissingFiles(string sourceDir, string destDir) { manager.RestoreMissingFiles(sourceDir, destDir); }
+        }
+
+        /// <summary>
+        /// The directory utility, failing to lock a second client folder; it records the folders
+        /// it locks and unlocks.
+        /// </summary>
+        private class FailingSecondLock : RealProxy
+        {
+            public readonly List<string> Locked = new List<string>(), Unlocked = new List<string>();
+
+            public FailingSecondLock() : base(typeof(IDirectoryUtility))
+            {
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                if (call.MethodName == "LockDirectoryForExecute" && Locked.Count == 1)
+                {
+                    return new ReturnMessage(new IOException("access denied"), call);
+                }
+                (call.MethodName == "LockDirectoryForExecute" ? Locked : Unlocked).Add((string)call.InArgs[0]);
+                return new ReturnMessage(null, null, 0, null, call);
+            }
         }
 
         /// <summary>

@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.Common.Framework.Models;
+using VALMEBEX.Update.Models;
 using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.UI.ViewModel;
 using Xunit;
@@ -39,7 +43,7 @@ namespace VALMEBEX.Update.Tests
         }
 
         [Fact]
-        public void DownloadFolderIsChangedAndTheSitesKept()
+        public void DownloadFolderIsChangedTheSitesKeptAndASiteSetToNullRemoved()
         {
             var model = locator.Get<ISettingsModel>();
             var repository = locator.Get<IUpdaterSystemConfigurationRepository>();
@@ -48,6 +52,12 @@ namespace VALMEBEX.Update.Tests
             Assert.Equal(work, model.GetDownloadFolder());
             Assert.Equal("ftp://127.0.0.1/fm/", model.GetConfig().DownloadSite1.Uri);
             Assert.Equal("pw", model.GetConfig().DownloadSite1.Password);
+
+            // A site set to null is removed, here and in the extension and meta settings.
+            var advanced = locator.Get<IAdvancedSettingsModel>();
+            var config = new DownloadConfiguration { DownloadSite1 = null, DownloadFolder = work };
+            advanced.Save(config, config, config, advanced.GetDatabaseBackupTimeout());
+            Assert.Equal(new DownloadSite[] { null, null, null }, new[] { advanced.GetFmConfig(), advanced.GetMetaConfig(), advanced.GetExtensionsConfig() }.Select(x => x.DownloadSite1));
         }
 
         [Fact]
@@ -93,10 +103,30 @@ namespace VALMEBEX.Update.Tests
                 Assert.Equal(work, set.Item1);
                 Assert.False(set.Item2);
                 Assert.False(string.IsNullOrEmpty(set.Item3));
+
+                // A server whose configured folder is blank: that blank folder, as valid.
+                var blankServer = (IFmServerRepository)new BlankBackupFolderServer().GetTransparentProxy();
+                var withBlankServer = new SettingsModel(locator.Get<IUpdaterSystemConfigurationRepository>(), null, null, null, null, blankServer);
+                Assert.Equal(Tuple.Create(" ", true, (string)null), withBlankServer.ValidateOrGetFmDbBackupFolder(""));
             }
             finally
             {
                 model.SaveFmDataBaseBackupFolder(before);
+            }
+        }
+
+        /// <summary>
+        /// An FM database server that answers a blank configured backup folder.
+        /// </summary>
+        private class BlankBackupFolderServer : RealProxy
+        {
+            public BlankBackupFolderServer() : base(typeof(IFmServerRepository))
+            {
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                return new ReturnMessage(" ", null, 0, null, (IMethodCallMessage)msg);
             }
         }
 
@@ -130,7 +160,10 @@ namespace VALMEBEX.Update.Tests
             Assert.Equal(45, model.GetDatabaseBackupTimeout());
 
             var again = locator.Get<AdvancedSettingsViewModel>();
+            var changed = new List<string>();
+            again.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
             again.Initialize();
+            Assert.Contains("DatabaseBackupTimeout", changed);
             Assert.Equal(new object[] { "http://127.0.0.1/fm2/", "ftp://127.0.0.1/meta1/", 45 }, new object[] { again.FmDownload2Url, again.MetaDownload1Url, again.DatabaseBackupTimeout });
             again.MetaDownload2Url = "file://elsewhere";
             Assert.False(again.CanSave);

@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Registry = Microsoft.Win32.Registry;
+using DaysOfTheWeek = Microsoft.Win32.TaskScheduler.DaysOfTheWeek;
 using StructureMap;
 using VALMEBEX.Update.Common.DataObjects;
 using VALMEBEX.Update.Common.Framework;
 using VALMEBEX.Update.Common.Framework.I18N;
 using VALMEBEX.Update.Common.Framework.Models;
+using VALMEBEX.Update.Common.UI.Framework;
 using VALMEBEX.Update.Import;
 using VALMEBEX.Update.Repositories;
 using VALMEBEX.Update.UI.ViewModel;
@@ -186,6 +189,26 @@ namespace VALMEBEX.Update.Tests
             ProgressViewModel.UnregisterCancelHandler(handler);
             dialog.Cancel();
             Assert.Equal(1, cancels);
+        }
+
+        [Fact]
+        public void ScheduleDaysAreNamedOneByOne()
+        {
+            var names = CultureInfo.CurrentCulture.DateTimeFormat.DayNames;
+            Assert.Equal(names[1], new DayNames().Of(DaysOfTheWeek.Monday));
+            Assert.Equal(names[1] + ", " + names[3], new DayNames().Of(DaysOfTheWeek.Monday | DaysOfTheWeek.Wednesday));
+            Assert.Equal(names[5] + ", " + names[6], new DayNames().Of(DaysOfTheWeek.Friday | DaysOfTheWeek.Saturday));
+        }
+
+        /// <summary>
+        /// A view model naming days as the status screen does.
+        /// </summary>
+        private class DayNames : ViewModelBase<DayNames>
+        {
+            public string Of(DaysOfTheWeek days)
+            {
+                return GetTranslatedDaysOfTheWeek(days);
+            }
         }
 
         private void AssertLastRun(UpdaterAction action, bool success, string endText)

@@ -144,7 +144,7 @@ namespace VALMEBEX.Update.Models
             else
             {
                 folderPath = fmServerRepository.GetFmConfiguredBackupFolder();
-                if (folderPath != null)
+                if (!string.IsNullOrWhiteSpace(folderPath))
                 {
                     // Recursion happens only once, because the fallback path is validated only
                     // when it is not blank.

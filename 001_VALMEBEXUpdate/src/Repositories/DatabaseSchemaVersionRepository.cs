@@ -95,10 +95,13 @@ namespace VALMEBEX.Update.Repositories
             dateparam.Value = clock.Now;
             successfulParam.Value = successful;
 
-            if(dataContextProvider.GetNewDataContext().ExecuteStoreCommand(
-                "insert into SchemaUpdateLogs([version],[date],[successful]) values (@Version, @Date, @Successful)",
-                versionParam, dateparam, successfulParam) != 1)
-                throw new InvalidOperationException("Logging Schema version update failed.");
+            using (var db = dataContextProvider.GetNewDataContext())
+            {
+                if(db.ExecuteStoreCommand(
+                    "insert into SchemaUpdateLogs([version],[date],[successful]) values (@Version, @Date, @Successful)",
+                    versionParam, dateparam, successfulParam) != 1)
+                    throw new InvalidOperationException("Logging Schema version update failed.");
+            }
         }
 
         #endregion

@@ -123,9 +123,11 @@ namespace VALMEBEX.Update.Repositories
                 var serverKey = string.Concat("CLSID\\", clsId, @"\LocalServer32");
                 // The 32-bit view is opened explicitly so a 32-bit COM server's registration is
                 // found from a 64-bit process too.
-                var server32Key = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
-                var subKey = server32Key.OpenSubKey(serverKey);
-                folder = subKey == null ? null : subKey.GetValue(null);
+                using (var server32Key = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32))
+                using (var subKey = server32Key.OpenSubKey(serverKey))
+                {
+                    folder = subKey == null ? null : subKey.GetValue(null);
+                }
             }
             if (folder == null)
                 return null;

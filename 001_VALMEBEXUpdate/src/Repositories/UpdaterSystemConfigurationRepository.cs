@@ -244,8 +244,7 @@ namespace VALMEBEX.Update.Repositories
 
         /// <summary>
         /// All keys are written through a single context and committed in one SaveChanges call. The
-        /// cache is cleared before the commit, so a concurrent Read may reload the old values from
-        /// the database just before the commit and keep them cached.
+        /// cache is cleared after the commit, so a concurrent Read cannot keep the old values cached.
         /// </summary>
         private void DoSave(IEnumerable<KeyValuePair<string, string>> dictionary)
         {
@@ -255,8 +254,8 @@ namespace VALMEBEX.Update.Repositories
                 {
                     Save(db, item.Key, item.Value);
                 }
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
 
@@ -265,8 +264,8 @@ namespace VALMEBEX.Update.Repositories
             using (var db = this.dataContextProvider.GetNewDataContext())
             {
                 Save(db, UpdateMode, Convert.ToString((int)updateMode));
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
 
@@ -275,8 +274,8 @@ namespace VALMEBEX.Update.Repositories
             using (var db = this.dataContextProvider.GetNewDataContext())
             {
                 Save(db, FmDatabaseBackupDirectory, folderPath);
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
 
@@ -285,8 +284,8 @@ namespace VALMEBEX.Update.Repositories
             using (var db = this.dataContextProvider.GetNewDataContext())
             {
                 Save(db, FmDatabaseBackupTimeout, backupTimeout.ToString());
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
 
@@ -295,14 +294,14 @@ namespace VALMEBEX.Update.Repositories
             using (var db = this.dataContextProvider.GetNewDataContext())
             {
                 Save(db, ShouldDisconnectClients, shouldDisconnect ? "1" : "0");
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
 
         /// <summary>
-        /// Site keys are written only for sites that are present. Setting a site to null leaves its
-        /// old rows in the database, so Read rebuilds that site from the old rows.
+        /// Site keys are written for sites that are present. A site set to null gets its URI row
+        /// cleared, so Read no longer builds that site.
         /// </summary>
         private static IEnumerable<KeyValuePair<string, string>> ConvertToDictionary(IDownloadConfiguration config)
         {
@@ -325,6 +324,10 @@ namespace VALMEBEX.Update.Repositories
                 dictionary.Add(DownloadUsername1, config.DownloadSite1.Username);
                 dictionary.Add(DownloadPassword1, config.DownloadSite1.Password);
             }
+            else
+            {
+                dictionary.Add(DownloadUri1, null);
+            }
 
             if (config.DownloadSite2 != null)
             {
@@ -332,6 +335,10 @@ namespace VALMEBEX.Update.Repositories
                 dictionary.Add(DownloadUri2, config.DownloadSite2.Uri);
                 dictionary.Add(DownloadUsername2, config.DownloadSite2.Username);
                 dictionary.Add(DownloadPassword2, config.DownloadSite2.Password);
+            }
+            else
+            {
+                dictionary.Add(DownloadUri2, null);
             }
 
             // UpdateMode is stored only when the caller passes a full updater configuration. A
@@ -363,6 +370,10 @@ namespace VALMEBEX.Update.Repositories
                 dictionary.Add(ExtensionUsername1, config.DownloadSite1.Username);
                 dictionary.Add(ExtensionPassword1, config.DownloadSite1.Password);
             }
+            else
+            {
+                dictionary.Add(ExtensionUri1, null);
+            }
 
             if (config.DownloadSite2 != null)
             {
@@ -370,6 +381,10 @@ namespace VALMEBEX.Update.Repositories
                 dictionary.Add(ExtensionUri2, config.DownloadSite2.Uri);
                 dictionary.Add(ExtensionUsername2, config.DownloadSite2.Username);
                 dictionary.Add(ExtensionPassword2, config.DownloadSite2.Password);
+            }
+            else
+            {
+                dictionary.Add(ExtensionUri2, null);
             }
 
             return dictionary;
@@ -462,8 +477,8 @@ namespace VALMEBEX.Update.Repositories
                 }
 
                 item.Value = value;
-                ClearCache();
                 db.SaveChanges();
+                ClearCache();
             }
         }
     }

@@ -64,15 +64,17 @@ namespace VALMEBEX.Update.Utilities
         public bool StartAndWaitForFmAppServerToCompleteBootUp(Action startAppServer,
             int? maxWaitSeconds = null, bool showProgress = true)
         {
+            EventLog eventLog = null;
             try
             {
                 var startTime = clock.Now;
                 allOk = false;
                 migrationFailed = false;
+                cancelMigration = false;
                 logProgress = showProgress;
                 // EntryWritten fires only when EnableRaisingEvents is true. The handler must be
                 // attached before the server starts, or early entries are missed.
-                var eventLog = new EventLog(LogName) { EnableRaisingEvents = true };
+                eventLog = new EventLog(LogName) { EnableRaisingEvents = true };
                 eventLog.EntryWritten += EventLogOnEntryWritten;
                 startAppServer();
                 while (!allOk && CanWaitMore(startTime, maxWaitSeconds))
@@ -93,13 +95,16 @@ namespace VALMEBEX.Update.Utilities
                     }
                     Thread.Sleep(500);
                 }
-                // On an exception this detach and the dispose are skipped.
-                eventLog.EntryWritten -= EventLogOnEntryWritten;
-                eventLog.Dispose();
             }
             finally
             {
                 CanCancel = false;
+                // Detached and disposed on an exception too.
+                if (eventLog != null)
+                {
+                    eventLog.EntryWritten -= EventLogOnEntryWritten;
+                    eventLog.Dispose();
+                }
             }
             return allOk && !cancelMigration;
         }

@@ -222,10 +222,10 @@ namespace VALMEBEX.Update.Utilities
                         restoreClientFiles.RestoreAllClientFolders();
                         progressLog.LogProgress(I18N.ProgressLogClientRestoreSuccess);
                     }
-                    catch(Exception)
+                    catch(Exception ex)
                     {
-                        progressLog.LogError(I18N.ProgressLogClientRestoreError(appserverEx.Message));
-                        log.TraceException(new ClientRestoreError(appserverEx));
+                        progressLog.LogError(I18N.ProgressLogClientRestoreError(ex.Message));
+                        log.TraceException(new ClientRestoreError(ex));
                         return InstallResult.Failed;
                     }
 

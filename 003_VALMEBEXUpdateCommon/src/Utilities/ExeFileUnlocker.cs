@@ -32,9 +32,10 @@ namespace VALMEBEX.Update.Common.Utilities
         {
             foreach (var id in BuildConnectionShareList(path))
             {
-                if (NetAPI.NetFileClose(null, id) != 0)
+                var status = NetAPI.NetFileClose(null, id);
+                if (status != 0)
                 {
-                    DebugLogger.Log("Error when closing client connection: " + new Win32Exception(Marshal.GetLastWin32Error()).Message);
+                    DebugLogger.Log("Error when closing client connection: " + new Win32Exception(status).Message);
                 }
             }
         }
@@ -57,8 +58,18 @@ namespace VALMEBEX.Update.Common.Utilities
                         {
                             // WMI reports ProcessId as uint32.
                             var id = (uint)mo["ProcessId"];
-                            var p = Process.GetProcessById((int)id);
-                            p.Kill();
+                            // A process that has exited or cannot be killed does not stop the others.
+                            try
+                            {
+                                using (var p = Process.GetProcessById((int)id))
+                                {
+                                    p.Kill();
+                                }
+                            }
+                            catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is Win32Exception)
+                            {
+                                DebugLogger.Log("Error when ending process " + id + ": " + e.Message);
+                            }
                         }
                     }
                 }
@@ -96,7 +107,7 @@ namespace VALMEBEX.Update.Common.Utilities
             }
             else
             {
-                DebugLogger.Log("Error when enumerating client connections: " + new Win32Exception(Marshal.GetLastWin32Error()).Message);
+                DebugLogger.Log("Error when enumerating client connections: " + new Win32Exception(ret).Message);
             }
             return idList;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Shell32;
 
 namespace VALMEBEX.Update.Common.Utilities
@@ -55,6 +56,11 @@ namespace VALMEBEX.Update.Common.Utilities
             // AlwaysAnswerYesToAll flag = 16. Read http://msdn.microsoft.com/en-us/library/bb787866(v=vs.85).aspx
             // to see all enum values possible for CopyHere. 
             //They can be added up to display multiple Info Cues
+            // CopyHere returns before the shell has copied, so wait until every item is there.
+            while (destinationFolder.Items().Count < sourceFiles.Count)
+            {
+                Thread.Sleep(100);
+            }
         }
     }
 }

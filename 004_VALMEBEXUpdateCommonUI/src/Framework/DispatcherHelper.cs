@@ -67,6 +67,8 @@ namespace VALMEBEX.Update.Common.UI.Framework
 				{
 					frame.Continue = false;
 					result = x;
+					// The failure is rethrown to the caller below, not sent on as unhandled.
+					x.Handled = true;
 				});
 			Dispatcher.PushFrame(frame);
 			if (result != null && result.Successful)

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace VALMEBEX.Update.Common.UI.Framework
@@ -29,9 +30,11 @@ namespace VALMEBEX.Update.Common.UI.Framework
         return I18N.SettingsDailyTrigger;
       }
 
-      // Maps by enum member name to DayOfWeek, whose numbers index DayNames from Sunday = 0.
-      // Combined flags fail to parse and fall back to default, which is Sunday.
-      return CultureInfo.CurrentCulture.DateTimeFormat.DayNames[(int)ConvertToAndFromDayOfWeek<DayOfWeek, DaysOfTheWeek> (day)];
+      // Names each set day through DayOfWeek, whose numbers index DayNames from Sunday = 0, so
+      // combined flags list their days, e.g. "Monday, Wednesday".
+      return string.Join (", ", Enum.GetValues (typeof (DayOfWeek)).Cast<DayOfWeek>()
+        .Where (x => day.HasFlag (ConvertToAndFromDayOfWeek<DaysOfTheWeek, DayOfWeek> (x)))
+        .Select (x => CultureInfo.CurrentCulture.DateTimeFormat.DayNames[(int)x]));
     }
 
     protected T ConvertToAndFromDayOfWeek<T, U> (U day) where T : struct

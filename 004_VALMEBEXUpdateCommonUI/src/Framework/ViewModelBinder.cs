@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -141,7 +142,7 @@ namespace VALMEBEX.Update.Common.UI.Framework
             // Stops re-entry when UpdateSource itself raises PropertyChanged for a dependency.
             var updating = false;
 
-            notifies.PropertyChanged += (obj, arg) =>
+            PropertyChangedEventHandler onDependencyChanged = (obj, arg) =>
             {
               if (!updating && dependsOn.Contains (arg.PropertyName))
               {
@@ -159,6 +160,16 @@ namespace VALMEBEX.Update.Common.UI.Framework
                 }
               }
             };
+            notifies.PropertyChanged += onDependencyChanged;
+
+            // The next data context sets this up again, so this view model's subscription ends.
+            DependencyPropertyChangedEventHandler unsubscribe = null;
+            unsubscribe = (obj, arg) =>
+            {
+              notifies.PropertyChanged -= onDependencyChanged;
+              element.DataContextChanged -= unsubscribe;
+            };
+            element.DataContextChanged += unsubscribe;
           }
         }
       }
@@ -334,7 +345,8 @@ namespace VALMEBEX.Update.Common.UI.Framework
         return false;
       }
 
-      var childParent = VisualTreeHelper.GetParent (child);
+      // A content element such as a Hyperlink is no Visual; it has only a logical parent.
+      var childParent = child is Visual || child is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent (child) : LogicalTreeHelper.GetParent (child);
 
       if (childParent == parent)
       {

@@ -67,7 +67,7 @@ namespace VALMEBEX.Update.Meta.MetaRepositories
         }
 
         /// <summary>
-        /// Sites left null keep their stored rows; a null download folder keeps the stored one.
+        /// A site left null gets its URI row cleared; a null download folder keeps the stored one.
         /// </summary>
         public void Save(IDownloadConfiguration config)
         {
@@ -121,6 +121,7 @@ namespace VALMEBEX.Update.Meta.MetaRepositories
         {
             if (downloadSite == null)
             {
+                values.Add(DownloadUriKey + site, null);
                 return;
             }
             values.Add(DownloadMethodKey + site, ((int)downloadSite.DownloadMethod).ToString(CultureInfo.InvariantCulture));

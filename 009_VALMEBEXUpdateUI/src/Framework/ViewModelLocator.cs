@@ -49,22 +49,28 @@ namespace VALMEBEX.Update.UI.Framework
 
             if (dataGrid != null)
             {
-                // Columns added later receive the DataContext value taken from this change.
-                dataGrid.Columns.CollectionChanged += (obj, arg) =>
-                    {
-                        if (arg.NewItems != null)
-                            foreach (var column in arg.NewItems.Cast<DataGridColumn>())
-                            {
-                                // Only columns without their own DataContext are filled, so a
-                                // value set explicitly on a column is kept.
-                                if (column.GetValue(FrameworkElement.DataContextProperty) == null)
-                                    column.SetValue(FrameworkElement.DataContextProperty, e.NewValue);
-                            }
-                    };
+                // Columns added later receive the grid's DataContext at that time. Subscribed when
+                // the grid first gets one, so later changes add no handler.
+                if (e.OldValue == null)
+                {
+                    dataGrid.Columns.CollectionChanged += (obj, arg) =>
+                        {
+                            if (arg.NewItems != null)
+                                foreach (var column in arg.NewItems.Cast<DataGridColumn>())
+                                {
+                                    // Only columns without their own DataContext are filled, so a
+                                    // value set explicitly on a column is kept.
+                                    if (column.GetValue(FrameworkElement.DataContextProperty) == null)
+                                        column.SetValue(FrameworkElement.DataContextProperty, dataGrid.DataContext);
+                                }
+                        };
+                }
 
                 foreach (var column in dataGrid.Columns)
                 {
-                    if (column.GetValue(FrameworkElement.DataContextProperty) == null)
+                    // A column still holding the previous DataContext takes the new one too.
+                    var current = column.GetValue(FrameworkElement.DataContextProperty);
+                    if (current == null || current == e.OldValue)
                         column.SetValue(FrameworkElement.DataContextProperty, e.NewValue);
                 }
             }

@@ -337,7 +337,8 @@ namespace VALMEBEX.Update.UI.ViewModel
         {
             if (SelectedDate != null)
             {
-                var time = TimeSpan.Parse(SelectedTime);
+                // Read as ValidTime accepts it, so a time such as "2:30 PM" passes here too.
+                var time = Convert.ToDateTime(SelectedTime).TimeOfDay;
                 SelectedDate = SelectedDate.Value.Add(time);
                 navigator.Close(this);
             }

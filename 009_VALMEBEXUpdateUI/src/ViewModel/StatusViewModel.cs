@@ -433,14 +433,16 @@ namespace VALMEBEX.Update.UI.ViewModel
             var bgWorker = new BackgroundWorker { WorkerReportsProgress = true };
             bgWorker.DoWork += (d,e) =>
             {
-                // Runs on a worker thread. The setter decrements the runner count that the
-                // previous line incremented.
-                StatusText = CheckUpdaterStatus();
+                // Runs on a worker thread; the result is shown when it completes.
+                e.Result = CheckUpdaterStatus();
             };
             // RunWorkerCompleted returns to the thread that called RunWorkerAsync when that thread
             // has a synchronization context, which is why callers start this on the UI thread.
             bgWorker.RunWorkerCompleted += (d,e) =>
             {
+                // On the UI thread, the setter decrements the runner count that setting the
+                // running-tests text above incremented; checks that threw show their error.
+                StatusText = e.Error != null ? e.Error.Message : (string)e.Result;
                 CanRefreshRemoteUpdates = true;
                 CanReduceDatabaseSize = databaseDiskSpaceHandler.MayTryToReduceDatabaseSize();
             };
@@ -472,6 +474,11 @@ namespace VALMEBEX.Update.UI.ViewModel
             bgWorker.RunWorkerCompleted += (d, e) =>
                 {
                     ServerOrIndexInaccessibleMessage = SearchingOrNoUpdatesAvailableMessage = AvailableRemoteUpdateText = string.Empty;
+                    // A lookup that threw is shown as an inaccessible server.
+                    if (e.Error != null)
+                    {
+                        ServerOrIndexInaccessibleMessage = I18N.StatusIndexFileInaccessible;
+                    }
                     // A null lookup result leaves all three messages empty and records no check
                     // time.
                     if (updateVersion != null)

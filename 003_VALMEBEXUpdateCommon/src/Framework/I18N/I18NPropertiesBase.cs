@@ -113,7 +113,7 @@ namespace VALMEBEX.Update.Common.Framework.I18N
 
         public static XDocument GetTranslationDocument(string language)
         {
-            IDictionary<string, string> overrides = LoadTranslations("no");
+            IDictionary<string, string> overrides = LoadTranslations(language);
             IDictionary<string, string> defaultTranslations = DefaultTranslations;
 
             XElement stringXmlElements = new XElement("translations");
