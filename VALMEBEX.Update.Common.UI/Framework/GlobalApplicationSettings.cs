@@ -57,7 +57,7 @@ namespace VALMEBEX.Update.Common.UI.Framework
 			/// replaces them.
 			/// </summary>
 			private static IntPtr hwnd;
-			private static Window myClass;
+			private static Window mainWindow;
 
 			#endregion
 
@@ -79,7 +79,7 @@ namespace VALMEBEX.Update.Common.UI.Framework
 
 			public static void ConfigureGlobalApplicationSettings(Window window)
 			{
-				myClass = window;
+				mainWindow = window;
 				window.Loaded += WindowLoaded;
 				window.Unloaded += WindowUnloaded;
 			}
@@ -93,10 +93,10 @@ namespace VALMEBEX.Update.Common.UI.Framework
 				// succeeds.
 				if (WTSRegisterSessionNotification(hwnd, NOTIFY_FOR_THIS_SESSION))
 				{
-					var myWindow = PresentationSource.FromVisual(window) as HwndSource;
-					if (myWindow != null)
+					var hwndSource = PresentationSource.FromVisual(window) as HwndSource;
+					if (hwndSource != null)
 					{
-						myWindow.AddHook(MainWindowHwndMessageFilter);
+						hwndSource.AddHook(MainWindowHwndMessageFilter);
 						SetRemoteSessionStatus(window, GetSystemMetrics(SystemMetric.SM_REMOTESESSION) != 0);
 					}
 				}
@@ -127,10 +127,10 @@ namespace VALMEBEX.Update.Common.UI.Framework
 					switch ((int)wParam)
 					{
 						case WTS_CONSOLE_CONNECT:
-							SetRemoteSessionStatus(myClass, false);
+							SetRemoteSessionStatus(mainWindow, false);
 							break;
 						case WTS_REMOTE_CONNECT:
-							SetRemoteSessionStatus(myClass, true);
+							SetRemoteSessionStatus(mainWindow, true);
 							break;
 					}
 				}
