@@ -17,18 +17,16 @@ namespace VALMEBEX.Update.Common.UI.Framework
 
 		public static void ExecuteOnSeparateThread<T>( Func<T> run, Action<IResult<T>> onCompletion = null, string msg = null)
 		{
-			string methodCalling = msg;
-
 			// Captured on the calling thread so the completion callback runs back on that thread's
 			// dispatcher.
 			var dispatcher = Dispatcher.CurrentDispatcher;
 
 			if (backgroundWorkStatistics != null)
 			{
-				backgroundWorkStatistics.JobStarting(methodCalling);
+				backgroundWorkStatistics.JobStarting(msg);
 			}
 
-			Task<T>.Factory.StartNew(run).ContinueWith(x => ContinueWith<T>(run, x, onCompletion, dispatcher, methodCalling));
+			Task<T>.Factory.StartNew(run).ContinueWith(x => ContinueWith<T>(run, x, onCompletion, dispatcher, msg));
 		}
 
 		public static void ExecuteOnSeparateThread(Action run, Action<IResult> onCompletion = null)
