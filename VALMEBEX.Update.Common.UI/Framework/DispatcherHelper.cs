@@ -158,7 +158,7 @@ namespace VALMEBEX.Update.Common.UI.Framework
 				{
 						if ( dispatcher != Dispatcher.CurrentDispatcher )
 						{
-								return (T)dispatcher.Invoke( run );
+								return dispatcher.Invoke( run );
 						}
 						else
 						{
