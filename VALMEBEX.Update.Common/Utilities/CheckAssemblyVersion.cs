@@ -11,8 +11,7 @@ namespace VALMEBEX.Update.Common.Utilities
         /// </summary>
         public Version GetAssemblyVersion(string assemblyPath)
         {
-            var myAssemblyName = AssemblyName.GetAssemblyName(assemblyPath);
-            return myAssemblyName.Version;
+            return AssemblyName.GetAssemblyName(assemblyPath).Version;
         }
     }
 }

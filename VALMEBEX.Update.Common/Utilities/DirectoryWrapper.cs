@@ -64,8 +64,7 @@ namespace VALMEBEX.Update.Common.Utilities
         public long GetSize(string path)
         {
             // Total bytes of all files in every subfolder. An empty tree gives 0.
-            long size = GetFiles(path, "*", true).Select(strFile => new FileInfo(strFile).Length).Sum();
-            return size;
+            return GetFiles(path, "*", true).Select(strFile => new FileInfo(strFile).Length).Sum();
         }
 
         public string GetParentPath(string path)

@@ -114,16 +114,15 @@ namespace VALMEBEX.Update.Common.Framework.I18N
         public static XDocument GetTranslationDocument(string language)
         {
             IDictionary<string, string> overrides = LoadTranslations(language);
-            IDictionary<string, string> defaultTranslations = DefaultTranslations;
 
             XElement stringXmlElements = new XElement("translations");
             // Keys are sorted so the exported document has a stable order. Keys absent from the
             // file are exported with an empty value.
-            foreach (string key in defaultTranslations.Keys.OrderBy(key => key))
+            foreach (string key in DefaultTranslations.Keys.OrderBy(key => key))
             {
                 string value;
                 overrides.TryGetValue(key, out value);
-                string defaultValue = defaultTranslations[key];
+                string defaultValue = DefaultTranslations[key];
                 stringXmlElements.Add(
                     new XElement("string",
                                  new XElement("id", key),
