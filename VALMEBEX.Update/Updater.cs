@@ -108,7 +108,7 @@ namespace VALMEBEX.Update
     {
       foreach (FmClientFolderInfo client in clientFolderRepository.GetFmClientFolders())
       {
-        ((VALMEBEX.Update.Common.Utilities.IDirectoryUtility)directoryUtility).LockDirectoryForExecute(client.FolderName);
+        directoryUtility.LockDirectoryForExecute(client.FolderName);
       }
     }
 
@@ -116,7 +116,7 @@ namespace VALMEBEX.Update
     {
       foreach (FmClientFolderInfo client in clientFolderRepository.GetFmClientFolders())
       {
-        ((VALMEBEX.Update.Common.Utilities.IDirectoryUtility)directoryUtility).UnlockDirectoryForExecute(client.FolderName);
+        directoryUtility.UnlockDirectoryForExecute(client.FolderName);
       }
     }
 

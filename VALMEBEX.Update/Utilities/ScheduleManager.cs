@@ -137,7 +137,7 @@ namespace VALMEBEX.Update.Utilities
                         var days = ((WeeklyTrigger)task.Definition.Triggers[0]).DaysOfWeek;
                         // Clearing the lowest set bit leaves a nonzero value only when more than
                         // one day is set; such schedules are reported as Sunday.
-                        if ((days & (days - (short)1)) != 0)
+                        if ((days & (days - 1)) != 0)
                         {
                             days = DaysOfTheWeek.Sunday;
                         }
