@@ -54,7 +54,7 @@ namespace VALMEBEX.Update.UI.Framework
 
             var viewModel = (view.DataContext as T);
             if (viewModel == null)
-                throw new Exception(string.Format("The DataContext on '{0}' is not set to an view model of type '{1}. Make sure that the view is using the view model locator correctly.'", (object)viewName, (object)viewModelName));
+                throw new Exception(string.Format("The DataContext on '{0}' is not set to an view model of type '{1}. Make sure that the view is using the view model locator correctly.'", viewName, viewModelName));
 
             // Runs before Bind, so changes made by preInit are already in place when binding
             // happens.
